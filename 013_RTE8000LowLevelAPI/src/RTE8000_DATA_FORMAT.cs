@@ -1,0 +1,19 @@
+namespace RTE8000.LowLevelAPI
+{
+	public enum RTE8000_DATA_FORMAT
+	{
+		DF_STRING = 0,
+		DF_STRING_ASCII = 1,
+		DF_STRING_UNICODE = 2,
+		DF_IMAGE = 3,
+		DF_IMAGE_JPEG = 4,
+		DF_BINARYDATA = 5,
+		DF_INT = 6,
+		DF_BYTE = 7,
+		DF_BYTE_ARRAY = 8,
+		DF_BOOLEAN = 9,
+		DF_FLOAT = 10,
+		DF_STRUCT = 11,
+		DF_ECI_DATA = 12,
+	}
+}

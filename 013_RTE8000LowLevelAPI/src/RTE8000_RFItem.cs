@@ -1,0 +1,28 @@
+namespace RTE8000.LowLevelAPI
+{
+	public enum RTE8000_RFItem
+	{
+		RFID_EF_COM = 0,
+		RFID_EF_SOD = 1,
+
+		RFID_DG1 = 2,
+		RFID_DG2 = 3,
+		RFID_DG3 = 4,
+		RFID_DG4 = 5,
+		RFID_DG5 = 6,
+		RFID_DG6 = 7,
+		RFID_DG7 = 8,
+		RFID_DG8 = 9,
+		RFID_DG9 = 10,
+		RFID_DG10 = 11,
+		RFID_DG11 = 12,
+		RFID_DG12 = 13,
+		RFID_DG13 = 14,
+		RFID_DG14 = 15,
+		RFID_DG15 = 16,
+		RFID_DG16 = 17,
+		RFID_ITEM_RESERVED1 = 18,
+
+		NUM_RF_ITEMS = 19
+	}
+}
