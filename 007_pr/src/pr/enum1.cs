@@ -1,4 +1,3 @@
-using gx;
 
 namespace pr
 {

@@ -38,6 +38,8 @@ namespace RalreLia.AE.Signature.XML
             
             // Set the RSA key. This is required in order to get SignatureValue. 
             signer.SigningKey = RSA.Create();
+            // The card signs with SHA-1, so the SignedInfo has to name RSA-SHA1.
+            signer.SignedInfo.SignatureMethod = SignedXml.XmlDsigRSASHA1Url;
             
             // Set up the reference for signing
             Reference reference = new Reference("");

@@ -8,11 +8,9 @@
  * calls until they are read again.
  */
 using System;
-using RalreLia.AE.APDU;
 using RalreLia.AE.Biometrics.Exceptions;
 using RalreLia.AE.Exceptions;
 using RalreLia.AE.ReadersMgt;
-using RalreLia.AE.WinSCard;
 
 
 namespace RalreLia.AE.Biometrics

@@ -8,7 +8,6 @@
  */
 using System;
 using System.Text;
-using RalreLia.AE.Security;
 
 namespace RalreLia.AE.Biometrics
 {

@@ -151,7 +151,7 @@ namespace RalreLia.AE.PKI
             OcspResp resp = new OcspResp(responseBytes);
             // A non-successful response carries no signed body, so the checks are skipped and
             // MakeOcspResponse reports the status instead.
-            if (resp.Status != OcspRespGenerator.Successful)
+            if (resp.Status != OCSPRespGenerator.Successful)
             {
                 return;
             }
@@ -228,7 +228,7 @@ namespace RalreLia.AE.PKI
 
             // Non-successful responses pass VerifyOcspResponse unchecked, so they are stopped here
             // with the status number in the message.
-            if (or.Status != OcspRespGenerator.Successful)
+            if (or.Status != OCSPRespGenerator.Successful)
             {
                 throw new OcspException("OCSP response status: " + or.Status);
             }

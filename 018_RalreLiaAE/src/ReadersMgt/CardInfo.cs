@@ -83,10 +83,10 @@ namespace RalreLia.AE.ReadersMgt
             if (chipSerialNumber!=null) return (byte[])chipSerialNumber.Clone();
             try
             {
-                // The wrapper fills the field through ref, and the null check after it is what
+                // The wrapper fills the field through out, and the null check after it is what
                 // signals a failed read. A failed read leaves the field null, so the next call
                 // tries the card again.
-                IDCardWrapper.GetChipSerialNumber(reader.CardHandle, ref chipSerialNumber);
+                IDCardWrapper.GetChipSerialNumber(reader.CardHandle, out chipSerialNumber);
                 if (chipSerialNumber == null) throw new Exceptions.MiddlewareException("can not read chip serial number.");
             }
             catch (Exceptions.MiddlewareException e)
@@ -111,7 +111,7 @@ namespace RalreLia.AE.ReadersMgt
             if (issuerSerialNumber != null) return (byte[])issuerSerialNumber.Clone();
             try
             {
-                IDCardWrapper.GetIssuerSerialNumber(reader.CardHandle, ref issuerSerialNumber);
+                IDCardWrapper.GetIssuerSerialNumber(reader.CardHandle, out issuerSerialNumber);
                 if (issuerSerialNumber == null) throw new Exceptions.MiddlewareException("can not read issuer serial number.");
             }
             catch (Exceptions.MiddlewareException e)
@@ -134,7 +134,7 @@ namespace RalreLia.AE.ReadersMgt
             if (issuerReferenceNumber != null) return (byte[])issuerReferenceNumber.Clone();
             try
             {
-                IDCardWrapper.GetIssuerReferenceNumber(reader.CardHandle, ref issuerReferenceNumber);
+                IDCardWrapper.GetIssuerReferenceNumber(reader.CardHandle, out issuerReferenceNumber);
                 if (issuerReferenceNumber == null) throw new Exceptions.MiddlewareException("can not read issuer reference number.");
             }
             catch (Exceptions.MiddlewareException e)
@@ -157,7 +157,7 @@ namespace RalreLia.AE.ReadersMgt
             if (cplc0101 != null) return (byte[])cplc0101.Clone();
             try
             {
-                IDCardWrapper.GetCPLC0101(reader.CardHandle, ref cplc0101);
+                IDCardWrapper.GetCPLC0101(reader.CardHandle, out cplc0101);
                 if (cplc0101 == null) throw new Exceptions.MiddlewareException("can not read cplc tag 0101.");
             }
             catch (Exceptions.MiddlewareException e)
@@ -181,7 +181,7 @@ namespace RalreLia.AE.ReadersMgt
             try
             {
                 //Should Avoid in old cards id 72k/84k
-                IDCardWrapper.GetCPLC9F7F(reader.CardHandle, ref cplc9F7F);
+                IDCardWrapper.GetCPLC9F7F(reader.CardHandle, out cplc9F7F);
                 if (cplc9F7F == null) throw new Exceptions.MiddlewareException("can not read cplc tag 9f 7f.");
             }
             catch (Exceptions.MiddlewareException e)
@@ -205,7 +205,7 @@ namespace RalreLia.AE.ReadersMgt
             if (mocSerialNumber != null) return (byte[])mocSerialNumber.Clone();
             try
             {
-                IDCardWrapper.GetMOCSerialNumber(reader.CardHandle, ref mocSerialNumber);
+                IDCardWrapper.GetMOCSerialNumber(reader.CardHandle, out mocSerialNumber);
                 if (mocSerialNumber == null) throw new Exceptions.MiddlewareException("can not read MOC applet serial number.");
             }
             catch (Exceptions.MiddlewareException e)
@@ -230,7 +230,7 @@ namespace RalreLia.AE.ReadersMgt
             if (mocAppletState != null) return (byte[])mocAppletState.Clone();
             try
             {
-                IDCardWrapper.GetMOCAppletState(reader.CardHandle, ref mocAppletState);
+                IDCardWrapper.GetMOCAppletState(reader.CardHandle, out mocAppletState);
                 if (mocAppletState == null) throw new Exceptions.MiddlewareException("can not read moc applet state.");
             }
             catch (Exceptions.MiddlewareException e)
@@ -253,7 +253,7 @@ namespace RalreLia.AE.ReadersMgt
             if (maxFailedMatch != null) return (byte[])maxFailedMatch.Clone();
             try
             {
-                IDCardWrapper.GetMaxFailedMatch(reader.CardHandle, ref maxFailedMatch);
+                IDCardWrapper.GetMaxFailedMatch(reader.CardHandle, out maxFailedMatch);
                 if (maxFailedMatch == null) throw new Exceptions.MiddlewareException("can not read max failed match.");
             }
             catch (Exceptions.MiddlewareException e)
@@ -276,7 +276,7 @@ namespace RalreLia.AE.ReadersMgt
             if (mocAlgorithmVersion != null) return (byte[])mocAlgorithmVersion.Clone();
             try
             {
-                IDCardWrapper.GetMOCAlgorithmVersion(reader.CardHandle, ref mocAlgorithmVersion);
+                IDCardWrapper.GetMOCAlgorithmVersion(reader.CardHandle, out mocAlgorithmVersion);
                 if (mocAlgorithmVersion == null) throw new Exceptions.MiddlewareException("can not read MOC application algorithm version.");
             }
             catch (Exceptions.MiddlewareException e)
@@ -302,7 +302,7 @@ namespace RalreLia.AE.ReadersMgt
             if (cardVersion != 0) return cardVersion;
             try
             {
-                int res = IDCardWrapper.GetCardVersion(reader.CardHandle, ref cardVersion);
+                int res = IDCardWrapper.GetCardVersion(reader.CardHandle, out cardVersion);
                 // Unlike the byte getters, failure here is signalled by a negative return code
                 // rather than by a null output.
                 if (res < 0) throw new Exceptions.MiddlewareException(res);

@@ -166,7 +166,7 @@ namespace RalreLia.AE.SM.Client
 
                 // Chiper challenge with the card secret key
                 byte[] crycks = null;
-                IDCardWrapper.InternalAuthenticate(reader.CardHandle, challenge, ref crycks);
+                IDCardWrapper.InternalAuthenticate(reader.CardHandle, challenge, out crycks);
                 if (crycks == null)
                 {
                     throw new SecureMessagingException("Crycks is null.");
@@ -237,13 +237,13 @@ namespace RalreLia.AE.SM.Client
                 //start Acq SM
                 //Generate MOC challenge
                 byte[] mocChallenge = null;
-                int res = IDCardWrapper.MOC_GetChallenge(reader.CardHandle, ref mocChallenge);
+                int res = IDCardWrapper.MOC_GetChallenge(reader.CardHandle, out mocChallenge);
 
                 byte[] mocPublicKey = SMM.MocMutualAuthentication(CardSN, mocChallenge, MocSN);
                 if (mocPublicKey == null) throw new SecureMessagingException("SM Cryptogram is null, server error");
 
                 byte[] mocCryptogram = null;
-                res = IDCardWrapper.MOC_MutualAuthentication(reader.CardHandle, mocPublicKey, ref mocCryptogram);
+                res = IDCardWrapper.MOC_MutualAuthentication(reader.CardHandle, mocPublicKey, out mocCryptogram);
                 // A card failure is detected by the missing cryptogram, and the code from this
                 // call is reported.
                 if (mocCryptogram == null) throw new Exceptions.MiddlewareException(res);
@@ -357,7 +357,7 @@ namespace RalreLia.AE.SM.Client
             // server wraps the command, card runs it. Success means the card returned 0; any other
             // code throws, so the method never returns false.
             byte[] SerialNumber = null;
-            int res = IDCardWrapper.PKI_GetSerialNumber(reader.CardHandle, ref SerialNumber);
+            int res = IDCardWrapper.PKI_GetSerialNumber(reader.CardHandle, out SerialNumber);
             if (SerialNumber == null) throw new Exceptions.MiddlewareException(res);
             byte[] CardSN;
             // Version 1 cards identify themselves to the server by the card serial number. Other
@@ -375,13 +375,13 @@ namespace RalreLia.AE.SM.Client
             }
 
             byte[] Challenge = null;
-            res = IDCardWrapper.PKI_GetChallenge(reader.CardHandle, ref Challenge);
+            res = IDCardWrapper.PKI_GetChallenge(reader.CardHandle, out Challenge);
             if (Challenge == null) throw new Exceptions.MiddlewareException(res);
             byte[] SMCryptogram = SMM.PkiMutualAuthentication(CardSN, Challenge, SerialNumber);
             if (SMCryptogram == null) throw new SecureMessagingException("SM Cryptogram is null, server error");
             System.Console.WriteLine("Server Cryptogram: " + Utils.Utils.ByteArrayToHex(SMCryptogram));
             byte[] CardCryptogram = null;
-            res = IDCardWrapper.PKI_MutualAuthentication(reader.CardHandle, SMCryptogram, ref CardCryptogram);
+            res = IDCardWrapper.PKI_MutualAuthentication(reader.CardHandle, SMCryptogram, out CardCryptogram);
             if (CardCryptogram == null) throw new Exceptions.MiddlewareException(res);
             System.Console.WriteLine("Card Cryptogram: " + Utils.Utils.ByteArrayToHex(CardCryptogram));
             //SMM generate Session Keys
@@ -434,7 +434,7 @@ namespace RalreLia.AE.SM.Client
         public bool PkiResetPIN(SecureMessagingInterface SMM, string PIN)
         {
             byte[] SerialNumber = null;
-            int res = IDCardWrapper.PKI_GetSerialNumber(reader.CardHandle, ref SerialNumber);
+            int res = IDCardWrapper.PKI_GetSerialNumber(reader.CardHandle, out SerialNumber);
             if (SerialNumber == null) throw new Exceptions.MiddlewareException(res);
             byte[] CardSN;
             int ver = reader.GetCardInfo().GetCardVersion();
@@ -449,13 +449,13 @@ namespace RalreLia.AE.SM.Client
             }
 
             byte[] Challenge = null;
-            res = IDCardWrapper.PKI_GetChallenge(reader.CardHandle, ref Challenge);
+            res = IDCardWrapper.PKI_GetChallenge(reader.CardHandle, out Challenge);
             if (Challenge == null) throw new Exceptions.MiddlewareException(res);
             byte[] SMCryptogram = SMM.PkiMutualAuthentication(CardSN, Challenge, SerialNumber);
             if(SMCryptogram == null) throw new SecureMessagingException("SM Cryptogram is null, server error");
             System.Console.WriteLine("Server Cryptogram: " + Utils.Utils.ByteArrayToHex(SMCryptogram));
             byte[] CardCryptogram = null;
-            res = IDCardWrapper.PKI_MutualAuthentication(reader.CardHandle, SMCryptogram, ref CardCryptogram);
+            res = IDCardWrapper.PKI_MutualAuthentication(reader.CardHandle, SMCryptogram, out CardCryptogram);
             if (CardCryptogram == null) throw new Exceptions.MiddlewareException(res);
             System.Console.WriteLine("Card Cryptogram: " + Utils.Utils.ByteArrayToHex(CardCryptogram));
             //SMM generate Session Keys

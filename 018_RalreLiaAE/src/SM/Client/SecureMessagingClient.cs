@@ -19,8 +19,6 @@ using RalreLia.AE.Exceptions;
 using RalreLia.AE.Utils;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography;
-using RalreLia.AE.Interfaces;
-using RalreLia.AE.APDU;
 using RalreLia.AE.ReadersMgt;
 
 

@@ -1,0 +1,44 @@
+using System.Text;
+using RalreLia.AE.Signature.CMS;
+using RalreLia.AE.Signature.XML;
+using Xunit;
+
+namespace Security.Tests
+{
+    public class SignatureUpgradeTests
+    {
+        static readonly TestKey Key = new TestKey("Signer");
+        static readonly byte[] Data = Encoding.ASCII.GetBytes("document to sign");
+
+        [Fact]
+        public void Pkcs7UpgradeOfPkcs1SignatureVerifies()
+        {
+            var upgrade = new PKCS7SignatureUpgrade();
+            byte[] attached = upgrade.UpgradeSignature(Key.Sign(Data), Key.Certificate, Data, false);
+            Assert.True(upgrade.verifyPKCS7(attached));
+            byte[] detached = upgrade.UpgradeSignature(Key.Sign(Data), Key.Certificate, Data, true);
+            Assert.True(upgrade.verifyPKCS7(Data, detached));
+            Assert.False(upgrade.verifyPKCS7(Encoding.ASCII.GetBytes("other document"), detached));
+        }
+
+        [Fact]
+        public void Pkcs7UpgradeOfWrongSignatureIsRefused()
+        {
+            var upgrade = new PKCS7SignatureUpgrade();
+            byte[] wrong = Key.Sign(Encoding.ASCII.GetBytes("something else"));
+            Assert.False(upgrade.verifyPKCS7(upgrade.UpgradeSignature(wrong, Key.Certificate, Data, false)));
+        }
+
+        [Fact]
+        public void XmlDSigRoundTripAndChangedDocument()
+        {
+            var upgrade = new XMLSignatureUpgrade();
+            byte[] toSign = upgrade.InitSign(Encoding.ASCII.GetBytes("<doc><amount>100</amount></doc>"), Key.Certificate);
+            byte[] signed = upgrade.UpgradeSignature(Key.Sign(toSign));
+            var verifier = new XMLSignatureUpgrade();
+            Assert.True(verifier.VerifyXmlDSig(signed));
+            string changed = Encoding.UTF8.GetString(signed).Replace(">100<", ">900<");
+            Assert.False(verifier.VerifyXmlDSig(Encoding.UTF8.GetBytes(changed)));
+        }
+    }
+}
