@@ -6,12 +6,7 @@ using System.IO;
 using FREngine;
 using System.Drawing;
 using System.Windows.Forms;
-using Emgu.CV;
-using Emgu.CV.Structure;
 using Microsoft.VisualBasic;
-using AssureTec;
-using AssureTec.AssureID;
-using AssureTec.AssureID.Platform;
 
 
 namespace MineVel
@@ -202,7 +197,7 @@ namespace MineVel
             String[] files;
             try
             {
-                if (Directory.Exists(appPath + "//OCR"))
+                if (Directory.Exists(appPath + "\\OCR"))
                 {
                     files = System.IO.Directory.GetFiles(appPath + "\\OCR");
                     if (files.Length != 0)
@@ -219,9 +214,9 @@ namespace MineVel
                 }
                 else
                 {
-                    System.IO.Directory.CreateDirectory(appPath + "//OCR");
+                    System.IO.Directory.CreateDirectory(appPath + "\\OCR");
                 }
-                if (Directory.Exists(appPath + "//DATA"))
+                if (Directory.Exists(appPath + "\\DATA"))
                 {
                     files = System.IO.Directory.GetFiles(appPath + "\\DATA");
                     if (files.Length != 0)
@@ -238,7 +233,7 @@ namespace MineVel
                 }
                 else
                 {
-                    System.IO.Directory.CreateDirectory(appPath + "//DATA");
+                    System.IO.Directory.CreateDirectory(appPath + "\\DATA");
                 }
                 try
                 {
@@ -1248,7 +1243,7 @@ namespace MineVel
                                 {
                                     Log.SaveLogFile("Image saving starts", log_flag);
                                     //Image Cropping
-                                    CroppedImagePath = appPath + "//OCR//s_doc_img.jpg";
+                                    CroppedImagePath = appPath + "\\OCR\\s_doc_img.jpg";
                                     imgPath = CroppedImagePath;
                                    
                                     imageModification = engineLoader.Engine.CreateImageModification();

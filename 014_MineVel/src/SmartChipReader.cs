@@ -1,23 +1,12 @@
 using System;
 using System.IO.IsolatedStorage;
 
-using Emgu;
-using Emgu.CV;
-using Emgu.CV.UI;
-using Emgu.CV.CvEnum;
-using Emgu.CV.Structure;
-using Emgu.Util;
 using System.Runtime.CompilerServices;
-using prdotnet7;
 using System.Windows.Forms;
-using AssureTec.AssureID.Platform.SDK;
-using Interop.FREngine;
 using BH.CIO.Smartcard;
 using RalreLia.AE.Utils;
-using RalreLia.AE.Cryptography;
 using RalreLia.AE.ReadersMgt;
 using RalreLia.AE.Exceptions;
-using RalreLia.AE.Trace;
 
 namespace MineVel
 {

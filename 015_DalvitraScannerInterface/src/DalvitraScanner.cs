@@ -17,6 +17,7 @@ using System.Text;
 using System.Drawing;
 using System.Drawing.Imaging;
 using PCSC;
+using MineVel;
 
 namespace DalvitraScannerInterface
 {
@@ -382,6 +383,7 @@ namespace DalvitraScannerInterface
                                 if (Scanner != null)
                                     Scanner.closeDevice(4);
 
+                                storeValues();
                                 return 101;
                             }
                             else
@@ -440,7 +442,7 @@ namespace DalvitraScannerInterface
                                     // Stores the scanner's ID type as text. read later compares
                                     // this text against letter codes.
                                     documentType = Scanner.getIDType().ToString();
-                                    idType = Card.getIDType();
+                                    idType = Scanner.getIDType();
                                     Log.SaveLogFile("Document Type " + idType, true);
                                     try
                                     {
@@ -544,6 +546,7 @@ namespace DalvitraScannerInterface
                                 if (Scanner != null)
                                     Scanner.closeDevice(4);
 
+                                storeValues();
                                 return 101;
                             }
                             catch (Exception)
@@ -588,6 +591,18 @@ namespace DalvitraScannerInterface
         }
 
         /// <summary>
+        /// Hands the fields that scan read on to datas, at the positions that getValues reads.
+        /// </summary>
+        private void storeValues()
+        {
+            datas.AddRange(new String[] { firstName, middleName, lastName, address, address2, city, zip, state,
+                countryCharCode2, CountryCharCode3, CountryNumCode3, CountryFullName, Gender, DateOfBirth,
+                Nationality, DocumentNumber, IssueDate, ExpiryDate, IssueState, OptionalData1, OptionalData2,
+                PersonalEyeColor, PersonalHeight, IssuingPlace, PlaceOfBirth, CountryOfBirth, documentType,
+                OptionalData3, OptionalData4 });
+        }
+
+        /// <summary>
         /// Fills the fields from datas by fixed positions. 0 to 18 hold first name through issue
         /// state, 19 and 20 hold optional data 1 and 2, 21 to 25 hold eye colour through country of
         /// birth, 26 holds the document type code, and 27 and 28 hold optional data 3 and 4. Any
@@ -598,8 +613,6 @@ namespace DalvitraScannerInterface
         {
             try
             {
-                reset();
-
                 if (datas != null)
                 {
                     firstName = datas[0];

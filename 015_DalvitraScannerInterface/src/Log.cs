@@ -12,9 +12,9 @@ using System.ComponentModel.Design;
 using System.IO;
 using System.Windows.Forms;
 
-namespace DalvitraScannerInterface
+namespace MineVel
 {
-    class Log
+    public class Log
     {
         /// <summary>
         /// Computed once when the class is first used, from the folder of the process's executable;
