@@ -1025,11 +1025,9 @@ namespace RalreLia.AE
                 {
                     IntPtr ptrReaderName = Marshal.ReadIntPtr(ptrReaderNames, i * IntPtr.Size);
                     readerNames[i] = Marshal.PtrToStringAuto(ptrReaderName);
-                    Marshal.Release(ptrReaderName);
                 }
             }
 
-            Marshal.Release(ptrReaderNames);
             return readerNames;
         }
 
