@@ -112,5 +112,75 @@ namespace Security.Tests
             Assert.False(r.DeviceReady());
             Assert.Equal(104, r.scan());
         }
+
+        static Process Start(string program, string arguments, string pythonPath = null)
+        {
+            var info = new ProcessStartInfo(program, arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+            if (pythonPath != null) info.EnvironmentVariables["PYTHONPATH"] = pythonPath;
+            var p = Process.Start(info);
+            p.OutputDataReceived += (s, e) => { };
+            p.ErrorDataReceived += (s, e) => { };
+            p.BeginOutputReadLine();
+            p.BeginErrorReadLine();
+            return p;
+        }
+
+        static bool CardPresent(string reader)
+        {
+            try
+            {
+                using (var context = new SCardContext())
+                using (var r = new SCardReader(context))
+                {
+                    context.Establish(SCardScope.System);
+                    return r.Connect(reader, SCardShareMode.Shared, SCardProtocol.Any) == SCardError.Success;
+                }
+            }
+            catch (PCSCException) { return false; }
+        }
+
+        [Fact]
+        public void ScanReadsUaeIdCardChip()
+        {
+            // The simulated UAE ID card (card file) for the toolkit, and a card in the PC/SC reader
+            // for scan's probe: pcscd with vpcd, and vicc in vpcd's second reader (the last one
+            // decides). Debian's vicc finds its modules one folder down, and pycryptodome as Cryptodome.
+            using (var card = new SimulatedCard(discover: false))
+            {
+                string shim = TestKey.TempDir();
+                Process.Start("ln", "-s /usr/lib/python3/dist-packages/Cryptodome " + Path.Combine(shim, "Crypto")).WaitForExit();
+                Process pcscd = Start("pcscd", "-f"), vicc = null;
+                try
+                {
+                    Thread.Sleep(1000);
+                    vicc = Start("vicc", "-t iso7816 -P 35964", "/usr/lib/python3/site-packages/virtualsmartcard:" + shim);
+                    for (int i = 0; i < 100 && !CardPresent("Virtual PCD 00 01"); i++) Thread.Sleep(100);
+
+                    DalvitraDataReader r = new DalvitraScanner();
+                    Assert.Equal(101, r.scan());
+                    Assert.Equal(3, r.getIDType());
+                    Assert.Equal("National ID Card", r.getOptionalData4());
+                    Assert.Equal(card.Value("FullName"), r.getFirstName());
+                    Assert.Equal("14/05/1980", r.getDateOfBirth());
+                    Assert.Equal("31/12/2030", r.getExpiryDate());
+                    Assert.Equal("M", r.getGender());
+                    Assert.Equal("ARE", r.getNationality());
+                    Assert.Equal(card.Value("IdNumber"), r.getDocumentNumber());
+                    Assert.Equal(card.Value("CardNumber"), r.getOptionalData8());
+                    Assert.Equal(card.Value("CompanyNameEnglish"), r.getOptionalData2());
+                    Assert.NotNull(Image.FromStream(new MemoryStream(r.getFaceImage())));
+                }
+                finally
+                {
+                    foreach (var p in new[] { vicc, pcscd })
+                        if (p != null && !p.HasExited)
+                        {
+                            Process.Start("kill", p.Id.ToString()).WaitForExit();
+                            if (!p.WaitForExit(5000)) p.Kill();
+                            p.WaitForExit();
+                        }
+                }
+            }
+        }
     }
 }
