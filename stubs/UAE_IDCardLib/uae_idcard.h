@@ -71,4 +71,13 @@ int rsa_verify_cert(const unsigned char *cert, int certlen, const unsigned char 
                     const unsigned char *sig, int siglen);
 int bytes_eq(const WrappedByteArray *w, const unsigned char *p, int len);
 
+/* PKI PIN check with the card's try counter (pki.c): 0, 0xC0 + tries left, or blocked. */
+int pki_check_pin(card *c, const WrappedByteArray *pin);
+/* Contactless access checks (card.c). */
+int card_contactless_ok(card *c, WrappedByteArray *cn, WrappedByteArray *dob, WrappedByteArray *exp);
+int card_mrz_ok(card *c, WrappedByteArray *mrz);
+/* Match on card of template data (as PrepareDataForOncardMatching builds it) against the finger
+ * the reference data qualifier names (bio.c): 0, tries left, or E_MOC_APPLICATION_BLOCKED. */
+int moc_match(card *c, int reference_data_qualifier, const unsigned char *data, int len);
+
 #endif
