@@ -35,7 +35,9 @@ namespace Security.Tests
         {
             Environment.SetEnvironmentVariable("UAE_IDCARD_FILE", null);
             var readers = new ReaderManagement();
-            Assert.Throws<MiddlewareException>(() => readers.DiscoverReaders());
+            readers.DiscoverReaders();
+            Assert.Empty(readers.Readers);
+            Assert.Null(readers.SelectIDCardReader());
         }
 
         [Fact]

@@ -1017,7 +1017,7 @@ namespace RalreLia.AE
             int numberOfReaders = 0;
             IntPtr ptrReaderNames = MW_ListReaders(context, ref numberOfReaders);
             if (numberOfReaders == 0)
-                throw new MiddlewareException("NO PCSC Readers");
+                return null;
             String[] readerNames = new String[numberOfReaders];
             if (numberOfReaders > 0)
             {
