@@ -4,6 +4,7 @@ using System.Text;
 using RalreLia.AE.Biometrics;
 using RalreLia.AE.Biometrics.Exceptions;
 using RalreLia.AE.Exceptions;
+using RalreLia.AE.Mifare;
 using RalreLia.AE.ReadersMgt;
 using Xunit;
 
@@ -78,6 +79,41 @@ namespace Security.Tests
                 Assert.Equal(9, bio.FirstTemplate.FingerIndex);
                 bio.readFingerprintsContactlessWithMRZData(Ascii("IDARE0123456784784198012345678<<<\n8005147M3012310ARE<<<<<<<<<<<6"));
                 Assert.Equal(10, bio.SecondTemplate.FingerIndex);
+            }
+        }
+
+        [Fact]
+        public void MifareBlocksAreReadAndUpdatedWithTheSectorKey()
+        {
+            using (var card = new SimulatedCard(t => t.Replace("contactless = 0", "contactless = 1")))
+            {
+                PCSCReader reader = card.Readers.SelectIDCardContactlessReader();
+                MifareFacade mifare = reader.SwitchToMifareEmulation(0);
+                Assert.True(reader.IsMifareEmulationActive());
+                mifare.LoadKey(0, new byte[] { 0xA0, 0xA1, 0xA2, 0xA3, 0xA4, 0xA5 });
+                Assert.Equal("DOOR-ACCESS 0042", Encoding.ASCII.GetString(mifare.ReadBinary(4, 0, 0x60)));
+                mifare.UpdateBinary(5, 0, 0x60, Ascii("FLOORS 01-09 B12"));
+                Assert.Equal("FLOORS 01-09 B12", Encoding.ASCII.GetString(mifare.ReadBinary(5, 0, 0x60)));
+                Assert.Equal("FLOORS 01-09 B12", card.Value("Mifare.Block5"));
+            }
+        }
+
+        [Fact]
+        public void MifareRefusesAWrongKeyAndUpdateKeyReplacesTheKeys()
+        {
+            using (var card = new SimulatedCard(t => t.Replace("contactless = 0", "contactless = 1")))
+            {
+                MifareFacade mifare = card.Readers.SelectIDCardContactlessReader().SwitchToMifareEmulation(0);
+                byte[] keyA = { 0xA0, 0xA1, 0xA2, 0xA3, 0xA4, 0xA5 }, keyB = { 0xB0, 0xB1, 0xB2, 0xB3, 0xB4, 0xB5 };
+                mifare.LoadKey(1, keyB);
+                var e = Assert.Throws<MiddlewareException>(() => mifare.ReadBinary(4, 1, 0x60));
+                Assert.Equal(ErrorCodes.E_MF1_AUTHENTICATE, e.Code);
+                byte[] trailer = { 1, 2, 3, 4, 5, 6, 0xFF, 0x07, 0x80, 0x69, 0xB0, 0xB1, 0xB2, 0xB3, 0xB4, 0xB5 };
+                mifare.UpdateKey(1, 1, 0x61, keyB, trailer);
+                mifare.LoadKey(0, keyA);
+                Assert.Throws<MiddlewareException>(() => mifare.ReadBinary(4, 0, 0x60));
+                mifare.LoadKey(0, new byte[] { 1, 2, 3, 4, 5, 6 });
+                Assert.Equal(16, mifare.ReadBinary(4, 0, 0x60).Length);
             }
         }
     }

@@ -223,7 +223,7 @@ void card_set(card *c, const char *key, const unsigned char *val, int len)
         l->card = 1;
         l->key = strdup(key);
     }
-    int text = len > 0 && strncmp((const char *)val, "hex:", len < 4 ? len : 4) != 0
+    int text = len > 0 && val[0] != ' ' && val[len - 1] != ' ' && strncmp((const char *)val, "hex:", len < 4 ? len : 4) != 0
                && strncmp((const char *)val, "file:", len < 5 ? len : 5) != 0;
     for (int i = 0; i < len && text; i++) if (val[i] < 0x20 || val[i] == 0x7F) text = 0;
     size_t size = strlen(key) + 2 * (size_t)len + 16;
