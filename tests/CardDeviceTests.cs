@@ -3,6 +3,7 @@ using System.IO;
 using System.Text;
 using RalreLia.AE.Biometrics;
 using RalreLia.AE.Biometrics.Exceptions;
+using RalreLia.AE.Containers;
 using RalreLia.AE.Exceptions;
 using RalreLia.AE.Mifare;
 using RalreLia.AE.ReadersMgt;
@@ -116,5 +117,59 @@ namespace Security.Tests
                 Assert.Equal(16, mifare.ReadBinary(4, 0, 0x60).Length);
             }
         }
+
+        [Fact]
+        public void EachContainerKeepsItsFilesUnderTheirAccessConditions()
+        {
+            using (var card = new SimulatedCard())
+            {
+                var labour = new LabourContainer(card.Reader);
+                Assert.Equal("PERMIT 2024-0042", Encoding.ASCII.GetString(labour.ReadData(1, 0, null, 0, 0, null, 0, 16)));
+                labour.UpdateData(1, 1, Ascii("2468"), 0, 0, null, 7, Ascii("2025"));
+                Assert.Equal("2025-0042", Encoding.ASCII.GetString(labour.ReadData(1, 0, null, 0, 0, null, 7, 9)));
+
+                byte[] key = { 1, 2, 3, 4, 5, 6, 7, 8 }, data = Ascii("licence B, valid 2031");
+                dynamic[] containers = { labour, new HealthInsuranceContainer(card.Reader), new DefenseContainer(card.Reader),
+                    new SocialServicesContainer(card.Reader), new QualificationContainer(card.Reader), new DrivingLicenseContainer(card.Reader) };
+                foreach (dynamic c in containers)
+                {
+                    c.CreateKey((byte)0x20, (byte)1, key);
+                    c.CreatePin((byte)3, Ascii("1357"));
+                    c.CreateDataFile((byte)0x40, new FAC { ProtectionLevel = 0x21, PinNumber = 3 },
+                        new FAC { ProtectionLevel = 0x31, KeyFile = 0x20 }, 32);
+                    c.UpdateData((byte)0x40, (byte)0, null, (byte)0x20, (byte)1, key, 2, data);
+                    Assert.Equal(data, (byte[])c.ReadData((byte)0x40, (byte)3, Ascii("1357"), (byte)0, (byte)0, null, 2, data.Length));
+                    c.FreezeAccessConditions((byte)0x40, true, false);
+                }
+                Assert.Equal("1", card.Value("DrivingLicense.File40.UpdateLocked"));
+            }
+        }
+
+        [Fact]
+        public void ContainerAccessIsRefusedWithoutItsPinOrKeyAndOnceFrozen()
+        {
+            using (var card = new SimulatedCard())
+            {
+                var defense = new DefenseContainer(card.Reader);
+                byte[] key = { 1, 2, 3, 4, 5, 6, 7, 8 };
+                defense.CreateKey(0x20, 1, key);
+                defense.CreatePin(3, Ascii("1357"));
+                defense.CreateDataFile(0x40, new FAC { ProtectionLevel = 0x21, PinNumber = 3 }, new FAC { ProtectionLevel = 0x31, KeyFile = 0x20 }, 8);
+                Func<byte, byte[], int> read = (pin, value) => Code(() => defense.ReadData(0x40, pin, value, 0, 0, null, 0, 8));
+                Assert.Equal(ErrorCodes.E_CONTAINER_INVALID_PIN_NUMBER, read(0, null));
+                Assert.Equal(ErrorCodes.E_WRONG_PIN_2, read(3, Ascii("0000")));
+                Assert.Equal(8, defense.ReadData(0x40, 3, Ascii("1357"), 0, 0, null, 0, 8).Length);
+                Assert.Equal(ErrorCodes.E_CONTAINER_SESSION_KEYS, Code(() => defense.UpdateData(0x40, 0, null, 0x20, 1, new byte[8], 0, key)));
+                Assert.Equal(ErrorCodes.E_EF_ALREADY_EXISTS, Code(() => defense.CreateDataFile(0x40, new FAC { ProtectionLevel = 0x10 }, new FAC { ProtectionLevel = 0x10 }, 8)));
+
+                defense.FreezeAccessConditions(0x40, true, false);
+                Assert.Equal(ErrorCodes.E_UPDATE_LOCKED, Code(() => defense.UpdateData(0x40, 0, null, 0x20, 1, key, 0, key)));
+                Assert.Equal(8, defense.ReadData(0x40, 3, Ascii("1357"), 0, 0, null, 0, 8).Length);
+                defense.FreezeAccessConditions(0x40, false, true);
+                Assert.Equal(ErrorCodes.E_READ_LOCKED, read(3, Ascii("1357")));
+            }
+        }
+
+        static int Code(Action action) => Assert.Throws<MiddlewareException>(action).Code;
     }
 }

@@ -79,7 +79,7 @@ static int same_text(card *c, const char *key, const WrappedByteArray *pin)
 }
 
 /* Checks a PIN against the card's counter: 0 when right, else 0xC0 + tries left, or blocked. */
-static int check_pin(card *c, const char *key, const WrappedByteArray *pin, int blocked)
+int check_pin(card *c, const char *key, const WrappedByteArray *pin, int blocked)
 {
     char tries_key[64], max_key[64];
     snprintf(tries_key, sizeof tries_key, "%s.Tries", key);

@@ -70,5 +70,8 @@ int rsa_sign_with(card *c, const char *key, const unsigned char *data, int len, 
 int rsa_verify_cert(const unsigned char *cert, int certlen, const unsigned char *data, int len,
                     const unsigned char *sig, int siglen);
 int bytes_eq(const WrappedByteArray *w, const unsigned char *p, int len);
+/* Checks a PIN stored under key against its counter <key>.Tries / <key>.MaxTries (3 if absent):
+ * 0 when right, else 0xC0 + tries left; the last wrong try, and any try after it, answer blocked. */
+int check_pin(card *c, const char *key, const WrappedByteArray *pin, int blocked);
 
 #endif
