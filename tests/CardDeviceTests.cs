@@ -62,6 +62,7 @@ namespace Security.Tests
                     Assert.Equal(tries, Assert.Throws<OnCardMatchingException>(() => bio.MatchOnCard(bio.SecondBit, right)).RemainingTry);
                 Assert.Throws<MOCApplicationBlockedException>(() => bio.MatchOnCard(bio.SecondBit, right));
                 Assert.Throws<MOCApplicationBlockedException>(() => bio.MatchOnCard(bio.FirstBit, right));
+                Assert.Equal(new byte[] { 3 }, card.Reader.GetCardInfo().GetMaxFailedMatch());
                 Assert.Equal(new byte[] { 1 }, card.Reader.GetCardInfo().GetMOCAppletState());
             }
         }
