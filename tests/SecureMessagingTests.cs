@@ -1,6 +1,8 @@
 using System;
 using System.Net;
 using System.Net.Sockets;
+using RalreLia.AE.Biometrics;
+using RalreLia.AE.Biometrics.Exceptions;
 using RalreLia.AE.Exceptions;
 using RalreLia.AE.SM.Client;
 using Xunit;
@@ -70,6 +72,54 @@ namespace Security.Tests
                     Assert.True(actions.PkiResetPIN(client, next));
                     Assert.True(card.Reader.GetPKIFacade().VerifyPin(next));
                 }
+        }
+    
+        [Fact]
+        public void MatchOnCardThroughTheSecureChannelCountsDownThenBlocks()
+        {
+            using (var card = new SimulatedCard())
+            {
+                var sensor = new SensorDevice();
+                BiometricFacade bio = card.Reader.GetBiometricFacade();
+                bio.ReadBiometricInfoTemplates();
+                var actions = new SecureMessagingActions(card.Reader);
+                foreach (var client in Clients())
+                    Assert.True(actions.MatchOnCard(client, bio.FirstBit, sensor.CaptureAndConvert(FormatType.ISO_19794_CS, FingerIndexType.RIGHT_INDEX_TYPE)));
+                var wrong = Assert.Throws<MiddlewareException>(() => actions.MatchOnCard(new JSONSecureMessagingClient(address), bio.FirstBit,
+                    sensor.CaptureAndConvert(FormatType.ISO_19794_CS, FingerIndexType.LEFT_INDEX_TYPE)));
+                Assert.Equal(2, Assert.IsType<OnCardMatchingException>(wrong.InnerException).RemainingTry);
+                for (int i = 0; i < 2; i++)
+                    Assert.ThrowsAny<MiddlewareException>(() => actions.MatchOnCard(new SecureMessagingClient(address), bio.FirstBit,
+                        sensor.CaptureAndConvert(FormatType.ISO_19794_CS, FingerIndexType.LEFT_INDEX_TYPE)));
+                var blocked = Assert.Throws<MiddlewareException>(() => actions.MatchOnCard(new SecureMessagingClient(address), bio.FirstBit,
+                    sensor.CaptureAndConvert(FormatType.ISO_19794_CS, FingerIndexType.RIGHT_INDEX_TYPE)));
+                Assert.Equal(ErrorCodes.E_MOC_APPLICATION_BLOCKED, ((MiddlewareException)blocked.InnerException).Code);
+            }
+        }
+
+        [Fact]
+        public void MatchOffCardPassesTheCardsFingerOnly()
+        {
+            using (var card = new SimulatedCard(t => t + "Sensor.Finger5.Image = file:finger5.bmp\n", discover: false))
+            {
+                using (var other = new System.Drawing.Bitmap(64, 64, System.Drawing.Imaging.PixelFormat.Format24bppRgb))
+                {
+                    using (var g = System.Drawing.Graphics.FromImage(other))
+                    {
+                        g.Clear(System.Drawing.Color.White);
+                        for (int x = -64; x < 64; x += 6) g.DrawLine(new System.Drawing.Pen(System.Drawing.Color.Black, 2), x, 0, x + 64, 64);
+                    }
+                    other.Save(System.IO.Path.Combine(card.Dir, "finger5.bmp"), System.Drawing.Imaging.ImageFormat.Bmp);
+                }
+                card.Readers.DiscoverReaders();
+                var sensor = new SensorDevice();
+                var actions = new SecureMessagingActions(card.Reader);
+                foreach (var client in Clients())
+                    Assert.True(actions.MatchOffCard(client, sensor.CaptureAndConvert(FormatType.ISO_19794_CS, FingerIndexType.LEFT_INDEX_TYPE)) >= 13000);
+                var low = Assert.Throws<MiddlewareException>(() => actions.MatchOffCard(new JSONSecureMessagingClient(address),
+                    sensor.CaptureAndConvert(FormatType.ISO_19794_CS, FingerIndexType.RIGHT_THUMB_TYPE)));
+                Assert.Equal(ErrorCodes.E_BIOMETRICS_OFFCARD_MATCHING_FAILED_LOW_SCORE, low.Code);
+            }
         }
     }
 }

@@ -156,28 +156,44 @@ int MW_GetMOCAppletState(uint32_t h, WrappedByteArray *o)
     return 0;
 }
 
-/* Matches the template with the enrolled finger the BIT names: 0 on a match, else the tries left,
- * and once none are left the applet is blocked. */
-int MW_MatchOnCard(uint32_t h, WrappedBIT *bit, WrappedFTP_Template *tpl)
+/* Matches a template with enrolled finger n: 0 on a match, else the tries left, and once none
+ * are left the applet is blocked. */
+static int match_enrolled(card *c, int n, const unsigned char *tpl, int tlen, int format)
 {
-    card *c = card_of(h);
-    if (c == NULL) return E_NO_CARDS_PRESENT;
     int max = card_get_int(c, "MOC.MaxTries", 3), tries = card_get_int(c, "MOC.Tries", max);
     if (tries <= 0) return E_MOC_APPLICATION_BLOCKED;
-    int n = 1;
-    while (n <= 2 && (finger_int(c, n, "Index") != bit->FingerIndex
-                      || finger_int(c, n, "ReferenceDataQualifier") != bit->ReferenceDataQualifier)) n++;
     int len;
     const unsigned char *enrolled = n <= 2 ? finger(c, n, "Template", &len) : NULL;
     if (enrolled == NULL) return E_INVALID_ARGUMENT_VALUE;
-    if (tpl->Fingerprint.Value == NULL || tpl->Fingerprint.Length < 3) return E_MOC_MATCH_BAD_TEMPLATE;
-    if (score(tpl->Fingerprint.Value, tpl->Fingerprint.Length, tpl->Format, enrolled, len, CARD_FORMAT) >= MATCH_THRESHOLD)
+    if (tpl == NULL || tlen < 3) return E_MOC_MATCH_BAD_TEMPLATE;
+    if (score(tpl, tlen, format, enrolled, len, CARD_FORMAT) >= MATCH_THRESHOLD)
     {
         if (tries != max) card_set_int(c, "MOC.Tries", max);
         return 0;
     }
     card_set_int(c, "MOC.Tries", --tries);
     return tries > 0 ? tries : E_MOC_APPLICATION_BLOCKED;
+}
+
+/* Matches the template with the enrolled finger the BIT names. */
+int MW_MatchOnCard(uint32_t h, WrappedBIT *bit, WrappedFTP_Template *tpl)
+{
+    card *c = card_of(h);
+    if (c == NULL) return E_NO_CARDS_PRESENT;
+    int n = 1;
+    while (n <= 2 && (finger_int(c, n, "Index") != bit->FingerIndex
+                      || finger_int(c, n, "ReferenceDataQualifier") != bit->ReferenceDataQualifier)) n++;
+    return match_enrolled(c, n, tpl->Fingerprint.Value, tpl->Fingerprint.Length, tpl->Format);
+}
+
+/* Match on card behind the secure channel (sm.c): the data is 5F 2E 81 <length> and the
+ * triplets in card format, as PrepareDataForOncardMatching builds them. */
+int moc_match(card *c, int rdq, const unsigned char *data, int len)
+{
+    int n = 1;
+    while (n <= 2 && finger_int(c, n, "ReferenceDataQualifier") != rdq) n++;
+    if (len < 4 || data[0] != 0x5F || data[1] != 0x2E || data[3] != len - 4) return E_MOC_MATCH_BAD_TEMPLATE;
+    return match_enrolled(c, n, data + 4, len - 4, CARD_FORMAT);
 }
 
 static int read_templates(card *c, WrappedFTP_Template *t1, WrappedFTP_Template *t2)
