@@ -6,6 +6,7 @@
 using System;
 using System.Collections;
 using java.util;
+using ArrayList = System.Collections.ArrayList;
 
 namespace Ch.Elca.Iiop.JavaCollectionMappers
 {
