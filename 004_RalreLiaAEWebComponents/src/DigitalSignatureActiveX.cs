@@ -3,18 +3,12 @@ using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 
-using RalreLia.AE.Client;
-using RalreLia.AE.Communication;
 using RalreLia.AE.Exceptions;
 using RalreLia.AE.ReadersMgt;
 
-using RalreLia.AE.Interfaces;
 using RalreLia.AE.Utils;
 using RalreLia.AE.PKI;
 using RalreLia.AE.SM.Client;
-using RalreLia.AE.Core;
-using RalreLia.AE.Model;
-using RalreLia.AE.SM.Message;
 
 namespace RalreLia.AE.WebComponents
 {

@@ -386,6 +386,32 @@ namespace RalreLia.AE.WebComponents
             return "";
         }
 
+        public string ReadFamilyBookData(string sRefresh)
+        {
+            try
+            {
+                if (Reader == null) // if InitializeReader has not been called yet
+                    Initialize();
+
+                PublicFamilyBook = Reader.GetFamilyBookDataFacade().ReadFamilyBookData(StringToBoolean(sRefresh));
+
+                if (PublicFamilyBook == null)
+                {
+                    return (Exceptions.ErrorCodes.E_UNKNOWN_ERROR).ToString();
+                }
+            }
+            catch (MiddlewareException e)
+            {
+                return (e.Code).ToString();
+            }
+            catch (Exception)
+            {
+                return (Exceptions.ErrorCodes.E_UNKNOWN_ERROR).ToString();
+            }
+
+            return "";
+        }
+
         public int GetNumberOfAvailableFingerprints()
         {
             try
@@ -635,14 +661,14 @@ namespace RalreLia.AE.WebComponents
         public string GetCardHolderData_SF5_Signature()
         {
 
-            if (PublicData != null && PublicData.CardHolderData_SF5_DataSigned != null)
+            if (PublicData != null && PublicData.CardHolderData_SF5_Signature != null)
             {
-                return Utils.Utils.ByteArrayToHex(PublicData.CardHolderData_SF5_DataSigned);
+                return Utils.Utils.ByteArrayToHex(PublicData.CardHolderData_SF5_Signature);
             }
 
-            if (PublicDataEx != null && PublicDataEx.CardHolderData_SF5_DataSigned != null)
+            if (PublicDataEx != null && PublicDataEx.CardHolderData_SF5_Signature != null)
             {
-                return Utils.Utils.ByteArrayToHex(PublicDataEx.CardHolderData_SF5_DataSigned);
+                return Utils.Utils.ByteArrayToHex(PublicDataEx.CardHolderData_SF5_Signature);
             }
 
             return "";
