@@ -180,5 +180,41 @@ namespace Security.Tests
                     Host("PublicDataActiveX", "ReadFamilyBookData(true)", "GetFamilyHead_IDN()", "GetFamilyHead_FirstName()", "GetFamilyHead_DateOfBirth()",
                         "GetWife_FullName(0)", "GetWife_FullName(1)", "GetChild_FirstName_Ar(0)", "GetChild_MotherIDN(0)"));
         }
+
+        [Fact]
+        public void J18_CaptureAndConvertOnTheSensor()
+        {
+            using (new SimulatedCard(discover: false))
+            {
+                string[] r = Host("PublicDataActiveX", "Initialize()", "CaptureAndConvert(10,10)", "CaptureImage(0,10,10)", "GetImageWidth()", "GetImageHeight()");
+                Assert.Equal(new[] { "64", "64" }, r.Skip(3));
+                string blank = Convert.ToBase64String(Enumerable.Repeat((byte)128, 4096).ToArray());
+                string[] c = Host("PublicDataActiveX", "Initialize()", "ConvertImage(" + r[2] + ",64,64)", "ConvertImage(" + blank + ",64,64)");
+                Assert.Equal(r[1], c[1]);
+                Assert.True(Convert.FromBase64String(c[1]).Length > 30);
+                Assert.Equal(Code(ErrorCodes.E_BIOMETRICS_CONVERSION), c[2]);
+            }
+        }
+
+        [Fact]
+        public void J19_FingerprintBits()
+        {
+            using (new SimulatedCard(discover: false))
+                Assert.Equal(new[] { "", "2", "9", "10", "9", "10" }, Host("PublicDataActiveX", "Initialize()", "GetNumberOfAvailableFingerprints()",
+                    "GetFingerIndex(1)", "GetFingerIndex(2)", "GetFirstFingerIndex()", "GetSecondFingerIndex()"));
+        }
+
+        [Fact]
+        public void J20_MatchOffCardThroughTheServer()
+        {
+            using (new SimulatedCard(discover: false))
+            {
+                string stripes = Convert.ToBase64String(Enumerable.Range(0, 4096).Select(i => (byte)(127 + 120 * Math.Sin((i % 64 + i / 64) * 0.8))).ToArray());
+                string[] t = Host("PublicDataActiveX", "Initialize()", "CaptureAndConvert(10,10)", "ConvertImage(" + stripes + ",64,64)");
+                Assert.Equal(new[] { "", "", "", Code(ErrorCodes.E_BIOMETRICS_OFFCARD_MATCHING_FAILED_LOW_SCORE) },
+                    Host("PublicDataActiveX", "Initialize()", "MatchOffCard(" + address + ")", "MatchOffCard(" + address + ",10," + t[1] + ")",
+                        "MatchOffCard(" + address + ",9," + t[2] + ")"));
+            }
+        }
     }
 }
