@@ -152,7 +152,7 @@ namespace AeosServer
             {
                 string key = w.Substring(images ? 1 : 0, w.IndexOf('=') - (images ? 1 : 0));
                 string value = w.Substring(w.IndexOf('=') + 1);
-                map[key] = images ? (object)File.ReadAllBytes(value) : value;
+                map[key] = images ? (object)new com.obrovan.aeos.cardprinter.ByteArrayContainerImpl(File.ReadAllBytes(value)) : value;
             }
             return map;
         }

@@ -233,7 +233,7 @@ namespace com.obrovan.aeos.cardprinter
             // Type.GetType with a bare type name only finds types in the calling assembly or
             // mscorlib. A driver name that does not resolve leads to the not-known-class trace and
             // then to disposal.
-            Type type = Type.GetType(m_PrinterDriver);
+            Type type = m_PrinterDriver == null ? null : Type.GetType(m_PrinterDriver);
             if ((type != null) && (type.IsClass))
             {
                 // Only driver classes in this namespace are instantiated; a resolvable class in

@@ -25,7 +25,7 @@ namespace com.obrovan.aeos.cardprinter
     {
         /// <summary>
         /// Directory holding the .idl layouts, the per-layout .mdd files and default.mdd; paths are
-        /// joined to it with a backslash.
+        /// joined to it with the system's separator.
         /// </summary>
         private String m_layoutDir = null;
         /// <summary>
@@ -109,7 +109,7 @@ namespace com.obrovan.aeos.cardprinter
                 }
 
                 // Read the layout file
-                String layoutFile = m_layoutDir + "\\" + layout + ".idl";
+                String layoutFile = Path.Combine(m_layoutDir, layout + ".idl");
                 String idlSchema = String.Empty;
                 Trace.WriteLine("PrintCard, Layout file:<" + layoutFile + ">");
 
@@ -131,7 +131,7 @@ namespace com.obrovan.aeos.cardprinter
                 {
                     // The .mdd file of the same, possibly extended, layout wins; default.mdd is
                     // the fallback, and without either nothing is printed.
-                    encodeFile = m_layoutDir + "\\" + layout + ".mdd";
+                    encodeFile = Path.Combine(m_layoutDir, layout + ".mdd");
                     if (File.Exists(encodeFile))
                         mddSchema = ReadFile(encodeFile, debug);
                     else
@@ -139,7 +139,7 @@ namespace com.obrovan.aeos.cardprinter
                         if (debug) Trace.WriteLine("PrintCard, Encode file:<" + encodeFile + "> not found");
 
                         // Layout may not differ insteed of default encoding layout
-                        encodeFile = m_layoutDir + "\\default.mdd";
+                        encodeFile = Path.Combine(m_layoutDir, "default.mdd");
                         if (File.Exists(encodeFile))
                             mddSchema = ReadFile(encodeFile, debug);
                         else
