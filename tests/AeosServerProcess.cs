@@ -27,10 +27,10 @@ namespace Security.Tests
         }
 
         /// <summary>Sends a command and returns the first line after it that starts with the prefix.</summary>
-        public string Send(string command, string prefix)
+        public string Send(string command, string prefix, int seconds = 60)
         {
             m_process.StandardInput.WriteLine(command);
-            return WaitFor(prefix);
+            return WaitFor(prefix, seconds);
         }
 
         public string WaitFor(string prefix, int seconds = 60)

@@ -14,7 +14,7 @@ namespace Security.Tests
     public class DalvitraScannerTests
     {
         /// <summary>Puts one page, drawn by draw, in a fresh scanner folder (FRENGINE_SCAN_FOLDER).</summary>
-        static void PageInScanner(int width, int height, Action<Graphics> draw)
+        internal static void PageInScanner(int width, int height, Action<Graphics> draw)
         {
             string folder = TestKey.TempDir();
             using (var page = new Bitmap(width, height))
@@ -28,16 +28,15 @@ namespace Security.Tests
             Environment.SetEnvironmentVariable("FRENGINE_SCAN_FOLDER", folder);
         }
 
-        static void Text(Graphics g, string text, string font, int size, float x, float y)
+        internal static void Text(Graphics g, string text, string font, int size, float x, float y)
         {
             using (var f = new Font(font, size, GraphicsUnit.Pixel))
                 g.DrawString(text, f, Brushes.Black, x, y);
         }
 
-        [Fact]
-        public void ScanReadsPassportMrz()
+        /// <summary>A passport data page at about 300 dpi, the MRZ in OCR-B at the foot of the page.</summary>
+        internal static void PassportInScanner()
         {
-            // A passport data page at about 300 dpi, the MRZ in OCR-B at the foot of the page.
             PageInScanner(1500, 1060, g =>
             {
                 Text(g, "PASSPORT", "DejaVu Sans", 28, 40, 60);
@@ -47,6 +46,12 @@ namespace Security.Tests
                     for (int i = 0; i < 44; i++)
                         Text(g, mrz[line][i].ToString(), "OCR B", 48, 20 + i * 48 * 0.68f, 860 + line * 77);
             });
+        }
+
+        [Fact]
+        public void ScanReadsPassportMrz()
+        {
+            PassportInScanner();
             DalvitraDataReader r = new DalvitraScanner();
             Assert.True(r.DeviceReady());
             Assert.Equal(101, r.scan());
@@ -113,6 +118,56 @@ namespace Security.Tests
             Assert.Equal(104, r.scan());
         }
 
+        [Fact]
+        public void ScanReadsUaeIdCardChip()
+        {
+            // The simulated UAE ID card (card file) for the toolkit, and a card in the PC/SC reader
+            // for scan's probe.
+            using (var card = new SimulatedCard(discover: false))
+            using (new CardInReader())
+            {
+                DalvitraDataReader r = new DalvitraScanner();
+                Assert.Equal(101, r.scan());
+                Assert.Equal(3, r.getIDType());
+                Assert.Equal("National ID Card", r.getOptionalData4());
+                Assert.Equal(card.Value("FullName"), r.getFirstName());
+                Assert.Equal("14/05/1980", r.getDateOfBirth());
+                Assert.Equal("31/12/2030", r.getExpiryDate());
+                Assert.Equal("M", r.getGender());
+                Assert.Equal("ARE", r.getNationality());
+                Assert.Equal(card.Value("IdNumber"), r.getDocumentNumber());
+                Assert.Equal(card.Value("CardNumber"), r.getOptionalData8());
+                Assert.Equal(card.Value("CompanyNameEnglish"), r.getOptionalData2());
+                Assert.NotNull(Image.FromStream(new MemoryStream(r.getFaceImage())));
+            }
+        }
+    }
+
+    /// <summary>A card in the PC/SC reader for scan's probe: pcscd with vpcd, and vicc in vpcd's second
+    /// reader (the last one decides). Debian's vicc finds its modules one folder down, and
+    /// pycryptodome as Cryptodome.</summary>
+    internal sealed class CardInReader : IDisposable
+    {
+        private readonly Process m_pcscd, m_vicc;
+
+        public CardInReader()
+        {
+            string shim = TestKey.TempDir();
+            Process.Start("ln", "-s /usr/lib/python3/dist-packages/Cryptodome " + Path.Combine(shim, "Crypto")).WaitForExit();
+            m_pcscd = Start("pcscd", "-f");
+            try
+            {
+                Thread.Sleep(1000);
+                m_vicc = Start("vicc", "-t iso7816 -P 35964", "/usr/lib/python3/site-packages/virtualsmartcard:" + shim);
+                for (int i = 0; i < 100 && !CardPresent("Virtual PCD 00 01"); i++) Thread.Sleep(100);
+            }
+            catch
+            {
+                Dispose();
+                throw;
+            }
+        }
+
         static Process Start(string program, string arguments, string pythonPath = null)
         {
             var info = new ProcessStartInfo(program, arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
@@ -139,48 +194,15 @@ namespace Security.Tests
             catch (PCSCException) { return false; }
         }
 
-        [Fact]
-        public void ScanReadsUaeIdCardChip()
+        public void Dispose()
         {
-            // The simulated UAE ID card (card file) for the toolkit, and a card in the PC/SC reader
-            // for scan's probe: pcscd with vpcd, and vicc in vpcd's second reader (the last one
-            // decides). Debian's vicc finds its modules one folder down, and pycryptodome as Cryptodome.
-            using (var card = new SimulatedCard(discover: false))
-            {
-                string shim = TestKey.TempDir();
-                Process.Start("ln", "-s /usr/lib/python3/dist-packages/Cryptodome " + Path.Combine(shim, "Crypto")).WaitForExit();
-                Process pcscd = Start("pcscd", "-f"), vicc = null;
-                try
+            foreach (var p in new[] { m_vicc, m_pcscd })
+                if (p != null && !p.HasExited)
                 {
-                    Thread.Sleep(1000);
-                    vicc = Start("vicc", "-t iso7816 -P 35964", "/usr/lib/python3/site-packages/virtualsmartcard:" + shim);
-                    for (int i = 0; i < 100 && !CardPresent("Virtual PCD 00 01"); i++) Thread.Sleep(100);
-
-                    DalvitraDataReader r = new DalvitraScanner();
-                    Assert.Equal(101, r.scan());
-                    Assert.Equal(3, r.getIDType());
-                    Assert.Equal("National ID Card", r.getOptionalData4());
-                    Assert.Equal(card.Value("FullName"), r.getFirstName());
-                    Assert.Equal("14/05/1980", r.getDateOfBirth());
-                    Assert.Equal("31/12/2030", r.getExpiryDate());
-                    Assert.Equal("M", r.getGender());
-                    Assert.Equal("ARE", r.getNationality());
-                    Assert.Equal(card.Value("IdNumber"), r.getDocumentNumber());
-                    Assert.Equal(card.Value("CardNumber"), r.getOptionalData8());
-                    Assert.Equal(card.Value("CompanyNameEnglish"), r.getOptionalData2());
-                    Assert.NotNull(Image.FromStream(new MemoryStream(r.getFaceImage())));
+                    Process.Start("kill", p.Id.ToString()).WaitForExit();
+                    if (!p.WaitForExit(5000)) p.Kill();
+                    p.WaitForExit();
                 }
-                finally
-                {
-                    foreach (var p in new[] { vicc, pcscd })
-                        if (p != null && !p.HasExited)
-                        {
-                            Process.Start("kill", p.Id.ToString()).WaitForExit();
-                            if (!p.WaitForExit(5000)) p.Kill();
-                            p.WaitForExit();
-                        }
-                }
-            }
         }
     }
 }

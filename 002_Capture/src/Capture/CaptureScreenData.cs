@@ -708,11 +708,11 @@ namespace Capture
             // save is traced and not retried, since iDocStored is set either way.
             if (documentStore != null && !iDocStored) {
                 DateTime now = DateTime.Now;
-                // The name is folder + prefix + current short date with "-" removed + "_" + long
-                // time with ":" removed + ".jpg"; both the date and time formats follow the
+                // The name is folder + prefix + current short date with "-" and "/" removed + "_" +
+                // long time with ":" removed + ".jpg"; both the date and time formats follow the
                 // current culture.
-                String fileName = documentStore + "\\" + DOCUMENT_FILE_NAME +
-                    now.ToShortDateString().Replace("-","") + "_" + now.ToLongTimeString().Replace(":","") + ".jpg";
+                String fileName = documentStore + Path.DirectorySeparatorChar + DOCUMENT_FILE_NAME +
+                    now.ToShortDateString().Replace("-","").Replace("/","") + "_" + now.ToLongTimeString().Replace(":","") + ".jpg";
                 try {
                     iDoc.Save(fileName);
                 }
