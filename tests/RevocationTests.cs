@@ -30,10 +30,7 @@ namespace Security.Tests
         public RevocationTests()
         {
             caCert = new X509CertificateParser().ReadCertificate(ca.Certificate.RawData);
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = AeosServerProcess.FreePort();
             baseUrl = "http://127.0.0.1:" + port + "/";
             listener.Prefixes.Add(baseUrl);
             listener.Start();

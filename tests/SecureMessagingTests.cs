@@ -17,10 +17,7 @@ namespace Security.Tests
 
         public SecureMessagingTests()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = AeosServerProcess.FreePort();
             server = new SMServer.Server(port, System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "cards.txt"));
             server.Start();
             address = "http://127.0.0.1:" + port + "/";

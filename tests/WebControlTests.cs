@@ -21,10 +21,7 @@ namespace Security.Tests
 
         public WebControlTests()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = AeosServerProcess.FreePort();
             server = new SMServer.Server(port, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "cards.txt"));
             server.Start();
             address = "http://127.0.0.1:" + port + "/";
