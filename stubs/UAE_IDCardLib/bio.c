@@ -37,8 +37,6 @@
 #define MATCH_THRESHOLD 13000
 #define CARD_FORMAT 1
 
-int card_contactless_ok(card *c, WrappedByteArray *cn, WrappedByteArray *dob, WrappedByteArray *exp);
-int card_mrz_ok(card *c, WrappedByteArray *mrz);
 
 /* ---- Templates ---- */
 
@@ -151,7 +149,7 @@ int MW_GetMOCAppletState(uint32_t h, WrappedByteArray *o)
     card *c = card_of(h);
     if (c == NULL) return E_NO_CARDS_PRESENT;
     unsigned char state = !finger(c, 1, "Template", NULL) ? 0
-        : card_get_int(c, "MOC.Tries", card_get_int(c, "MOC.MaxTries", 3)) <= 0 ? 1 : 3;
+        : tries_left(c, "MOC") <= 0 ? 1 : 3;
     out_bytes(o, &state, 1);
     return 0;
 }
@@ -160,19 +158,13 @@ int MW_GetMOCAppletState(uint32_t h, WrappedByteArray *o)
  * are left the applet is blocked. */
 static int match_enrolled(card *c, int n, const unsigned char *tpl, int tlen, int format)
 {
-    int max = card_get_int(c, "MOC.MaxTries", 3), tries = card_get_int(c, "MOC.Tries", max);
-    if (tries <= 0) return E_MOC_APPLICATION_BLOCKED;
+    if (tries_left(c, "MOC") <= 0) return E_MOC_APPLICATION_BLOCKED;
     int len;
     const unsigned char *enrolled = n <= 2 ? finger(c, n, "Template", &len) : NULL;
     if (enrolled == NULL) return E_INVALID_ARGUMENT_VALUE;
     if (tpl == NULL || tlen < 3) return E_MOC_MATCH_BAD_TEMPLATE;
-    if (score(tpl, tlen, format, enrolled, len, CARD_FORMAT) >= MATCH_THRESHOLD)
-    {
-        if (tries != max) card_set_int(c, "MOC.Tries", max);
-        return 0;
-    }
-    card_set_int(c, "MOC.Tries", --tries);
-    return tries > 0 ? tries : E_MOC_APPLICATION_BLOCKED;
+    int right = score(tpl, tlen, format, enrolled, len, CARD_FORMAT) >= MATCH_THRESHOLD, left = count_try(c, "MOC", right);
+    return right ? 0 : left > 0 ? left : E_MOC_APPLICATION_BLOCKED;
 }
 
 /* Matches the template with the enrolled finger the BIT names. */

@@ -62,7 +62,8 @@ void out_bytes(WrappedByteArray *w, const unsigned char *p, int len)
     w->Length = len;
 }
 
-const char *card_path(const char *relative)
+/* Path of a file named relative to the card file. */
+static const char *card_path(const char *relative)
 {
     static char path[2048];
     const char *slash = strrchr(card_file, '/');
@@ -482,19 +483,18 @@ static void mrz_date(card *c, const char *key, char out[7])
 }
 
 /* Contactless access: the card number, date of birth and expiry date must be the card's own. */
-static int contactless_access(card *c, const unsigned char *cn, int cnlen, const char *dob, int doblen,
-                              const char *exp, int explen)
+int card_contactless_ok(card *c, WrappedByteArray *cn, WrappedByteArray *dob, WrappedByteArray *exp)
 {
     char d[7], e[7];
     int len;
     const unsigned char *own = card_get(c, "CardNumber", &len);
     mrz_date(c, "DateOfBirth", d);
     mrz_date(c, "ExpiryDate", e);
-    return own && len == cnlen && memcmp(own, cn, len) == 0 && doblen == 6 && memcmp(dob, d, 6) == 0
-        && explen == 6 && memcmp(exp, e, 6) == 0;
+    return own && bytes_eq(cn, own, len) && bytes_eq(dob, (unsigned char *)d, 6) && bytes_eq(exp, (unsigned char *)e, 6);
 }
 
-static int mrz_access(card *c, WrappedByteArray *mrz)
+/* Contactless access with the MRZ: it must hold the card number, date of birth and expiry date. */
+int card_mrz_ok(card *c, WrappedByteArray *mrz)
 {
     if (mrz == NULL || mrz->Value == NULL || mrz->Length == 0) return E_INVALID_MRZData;
     char *text = keep(calloc(mrz->Length + 1, 1)), d[7], e[7];
@@ -514,8 +514,7 @@ int MW_ReadPublicDataContactless(uint32_t h, WrappedByteArray *cn, WrappedByteAr
 {
     card *c = card_of(h);
     if (c == NULL) return E_NO_CARDS_PRESENT;
-    if (!contactless_access(c, cn->Value, cn->Length, (char *)dob->Value, dob->Length, (char *)exp->Value, exp->Length))
-        return E_BAC;
+    if (!card_contactless_ok(c, cn, dob, exp)) return E_BAC;
     return read_public_data(h, pd, photo, sf3, sf5, validate, v2, sigimg, address);
 }
 
@@ -524,16 +523,9 @@ int MW_ReadPublicDataContactlessWithMRZData(uint32_t h, WrappedByteArray *mrz, W
 {
     card *c = card_of(h);
     if (c == NULL) return E_NO_CARDS_PRESENT;
-    int ret = mrz_access(c, mrz);
+    int ret = card_mrz_ok(c, mrz);
     return ret ? ret : read_public_data(h, pd, photo, sf3, sf5, validate, v2, sigimg, address);
 }
-
-/* Contactless access checks for bio.c. */
-int card_contactless_ok(card *c, WrappedByteArray *cn, WrappedByteArray *dob, WrappedByteArray *exp)
-{
-    return contactless_access(c, cn->Value, cn->Length, (char *)dob->Value, dob->Length, (char *)exp->Value, exp->Length);
-}
-int card_mrz_ok(card *c, WrappedByteArray *mrz) { return mrz_access(c, mrz); }
 
 /* Local genuineness check: the card's data signatures verify with its data-signing certificate. */
 int MW_IsCardGenuine(uint32_t handle)

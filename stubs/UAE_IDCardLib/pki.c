@@ -78,22 +78,44 @@ static int same_text(card *c, const char *key, const WrappedByteArray *pin)
     return v != NULL && bytes_eq(pin, v, len);
 }
 
+static int max_tries(card *c, const char *key)
+{
+    char k[64];
+    snprintf(k, sizeof k, "%s.MaxTries", key);
+    return card_get_int(c, k, 3);
+}
+
+int tries_left(card *c, const char *key)
+{
+    char k[64];
+    snprintf(k, sizeof k, "%s.Tries", key);
+    return card_get_int(c, k, max_tries(c, key));
+}
+
+int count_try(card *c, const char *key, int right)
+{
+    char k[64];
+    int tries = tries_left(c, key), left = right ? max_tries(c, key) : tries - 1;
+    snprintf(k, sizeof k, "%s.Tries", key);
+    if (left != tries) card_set_int(c, k, left);
+    return left;
+}
+
 /* Checks a PIN against the card's counter: 0 when right, else 0xC0 + tries left, or blocked. */
 int check_pin(card *c, const char *key, const WrappedByteArray *pin, int blocked)
 {
-    char tries_key[64], max_key[64];
-    snprintf(tries_key, sizeof tries_key, "%s.Tries", key);
-    snprintf(max_key, sizeof max_key, "%s.MaxTries", key);
-    int max = card_get_int(c, max_key, 3), tries = card_get_int(c, tries_key, max);
-    if (tries <= 0) return blocked;
+    if (tries_left(c, key) <= 0) return blocked;
     if (pin == NULL || pin->Value == NULL || pin->Length == 0) return E_PKI_PIN_LENGTH_INCORRECT;
-    if (same_text(c, key, pin))
-    {
-        if (tries != max) card_set_int(c, tries_key, max);
-        return 0;
-    }
-    card_set_int(c, tries_key, --tries);
-    return tries > 0 ? 0xC0 + tries : blocked;
+    int right = same_text(c, key, pin), left = count_try(c, key, right);
+    return right ? 0 : left > 0 ? 0xC0 + left : blocked;
+}
+
+int pki_set_pin(card *c, const WrappedByteArray *pin)
+{
+    if (pin == NULL || pin->Length < 4 || pin->Length > 16) return E_PKI_PIN_LENGTH_INCORRECT;
+    card_set(c, "PKI.PIN", pin->Value, pin->Length);
+    count_try(c, "PKI.PIN", 1);
+    return 0;
 }
 
 int pki_check_pin(card *c, const WrappedByteArray *pin) { return check_pin(c, "PKI.PIN", pin, E_PKI_PIN_BLOCKED); }
@@ -181,10 +203,7 @@ int MW_UnBlockPIN(uint32_t h, WrappedByteArray *pin)
 {
     card *c = card_of(h);
     if (c == NULL) return E_NO_CARDS_PRESENT;
-    if (pin == NULL || pin->Length < 4 || pin->Length > 16) return E_PKI_PIN_LENGTH_INCORRECT;
-    card_set(c, "PKI.PIN", pin->Value, pin->Length);
-    card_set_int(c, "PKI.PIN.Tries", card_get_int(c, "PKI.PIN.MaxTries", 3));
-    return 0;
+    return pki_set_pin(c, pin);
 }
 
 /* Sets the RFU PIN; once set, only a card holding no RFU PIN yet takes a new one. */

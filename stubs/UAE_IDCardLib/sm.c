@@ -64,15 +64,13 @@ int MW_VerifyCipheredPIN(uint32_t h, WrappedByteArray *pin)
     card *c = card_of(h);
     unsigned char m[32];
     if (c == NULL) return E_NO_CARDS_PRESENT;
-    int max = card_get_int(c, "ID.MaxTries", 3), tries = card_get_int(c, "ID.Tries", max);
-    if (tries <= 0) return E_ID_APPLICATION_BLOCKED;
+    if (tries_left(c, "ID") <= 0) return E_ID_APPLICATION_BLOCKED;
     session *s = sess(h);
     int ok = s->has_cryptogram && hmac(c, "PIN", s->cryptogram, 12, NULL, 0, m) && pin && pin->Length == 10
              && CRYPTO_memcmp(pin->Value, m, 10) == 0;
     s->has_cryptogram = 0;
-    if (ok) { if (tries != max) card_set_int(c, "ID.Tries", max); return 0; }
-    card_set_int(c, "ID.Tries", --tries);
-    return tries > 0 ? E_ID_APPLICATION_VERIFY_CIPHERED_PIN : E_ID_APPLICATION_BLOCKED;
+    int left = count_try(c, "ID", ok);
+    return ok ? 0 : left > 0 ? E_ID_APPLICATION_VERIFY_CIPHERED_PIN : E_ID_APPLICATION_BLOCKED;
 }
 
 int MW_InternalAuthenticate(uint32_t h, WrappedByteArray *challenge, WrappedByteArray *crycks)
@@ -193,10 +191,7 @@ int MW_PKI_SendSMCommand(uint32_t h, WrappedByteArray *cmd)
     if (p[1] == 0x2C && len == 12)
     {
         WrappedByteArray pin = decode_pin(p + 4, 8);
-        if (pin.Length < 4) return E_PKI_PIN_LENGTH_INCORRECT;
-        card_set(c, "PKI.PIN", pin.Value, pin.Length);
-        card_set_int(c, "PKI.PIN.Tries", card_get_int(c, "PKI.PIN.MaxTries", 3));
-        return 0;
+        return pki_set_pin(c, &pin);
     }
     return E_INVALID_ARGUMENT_VALUE;
 }

@@ -56,8 +56,6 @@ int card_get_int(card *c, const char *key, int dflt);
 /* Stores a value and writes the card file back. */
 void card_set(card *c, const char *key, const unsigned char *val, int len);
 void card_set_int(card *c, const char *key, int v);
-/* Path of a file named relative to the card file (for sensor images). */
-const char *card_path(const char *relative);
 
 /* Copies bytes into memory the library keeps until well after the caller has copied them. */
 void out_bytes(WrappedByteArray *w, const unsigned char *p, int len);
@@ -70,9 +68,15 @@ int rsa_sign_with(card *c, const char *key, const unsigned char *data, int len, 
 int rsa_verify_cert(const unsigned char *cert, int certlen, const unsigned char *data, int len,
                     const unsigned char *sig, int siglen);
 int bytes_eq(const WrappedByteArray *w, const unsigned char *p, int len);
-/* Checks a PIN stored under key against its counter <key>.Tries / <key>.MaxTries (3 if absent):
- * 0 when right, else 0xC0 + tries left; the last wrong try, and any try after it, answer blocked. */
+/* The try counter of a PIN or applet: <key>.Tries left of <key>.MaxTries (3 if absent). */
+int tries_left(card *c, const char *key);
+/* Counts one try: a right one gives all tries back, a wrong one takes one off; answers the tries left. */
+int count_try(card *c, const char *key, int right);
+/* Checks a PIN stored under key against its counter: 0 when right, else 0xC0 + tries left; the
+ * last wrong try, and any try after it, answer blocked. */
 int check_pin(card *c, const char *key, const WrappedByteArray *pin, int blocked);
+/* Gives the PKI applet a new PIN (4 to 16 bytes) with all its tries. */
+int pki_set_pin(card *c, const WrappedByteArray *pin);
 
 /* PKI PIN check with the card's try counter (pki.c): 0, 0xC0 + tries left, or blocked. */
 int pki_check_pin(card *c, const WrappedByteArray *pin);
