@@ -74,6 +74,8 @@ namespace Security.Tests
                 Assert.Equal(ErrorCodes.E_PKI_PIN_BLOCKED, Assert.Throws<MiddlewareException>(() => pki.VerifyPin("4321")).Code);
                 Assert.True(pki.ResetPin("5678"));
                 Assert.True(pki.VerifyPin("5678"));
+                Assert.Equal(ErrorCodes.E_WRONG_PIN_2, Assert.Throws<MiddlewareException>(() =>
+                    pki.LoadRfuCertificate(1, "0000", new byte[256], new byte[2048], "rfu.p12", "")).Code);
             }
         }
 

@@ -305,8 +305,15 @@ namespace FREngine
                           ?? throw new IOException("No page in the scanner");
             Directory.CreateDirectory(destinationFolder);
             string stored = Path.Combine(destinationFolder, "scan_1.tif");
-            using (var image = new Bitmap(page))
+            using (var scanned = new Bitmap(page))
+            using (var image = new Bitmap(scanned.Width, scanned.Height, PixelFormat.Format24bppRgb))
+            {
+                // GDI+ saves no indexed (palette or 1-bit) page as TIFF: the page is drawn in 24-bit colour
+                image.SetResolution(scanned.HorizontalResolution, scanned.VerticalResolution);
+                using (var g = Graphics.FromImage(image))
+                    g.DrawImage(scanned, 0, 0, scanned.Width, scanned.Height);
                 image.Save(stored, ImageFormat.Tiff);
+            }
             return new StringsCollection(new List<string> { stored });
         }
     }

@@ -33,7 +33,6 @@
 #define E_READ_LOCKED (-449)
 #define E_ID_PIN_NOT_CREATED (-450)
 #define E_KEY_NOT_FOUND (-451)
-#define E_WRONG_PIN_0 (-352)
 #define PUBLIC 0x10
 #define PIN 0x21
 #define PRIVATE 0x31

@@ -224,7 +224,7 @@ int MW_LoadRFUCertificate(uint32_t h, int rfu, WrappedByteArray *pin, WrappedByt
     card *c = card_of(h);
     if (c == NULL) return E_NO_CARDS_PRESENT;
     int ret = check_pin(c, "PKI.RFU.PIN", pin, E_PKI_PIN_BLOCKED);
-    if (ret != 0) return ret;
+    if (ret != 0) return ret > 0 ? E_WRONG_PIN_0 - (ret - 0xC0) : ret;
     FILE *f = p12path ? fopen(p12path, "rb") : NULL;
     if (f == NULL) return E_INVALID_ARGUMENT_VALUE;
     PKCS12 *p12 = d2i_PKCS12_fp(f, NULL);

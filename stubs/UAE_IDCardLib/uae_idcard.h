@@ -31,6 +31,7 @@ typedef struct { unsigned char ProtectionLevel, KeyFile, PinNumber; } WrappedFAC
 #define E_PKI_PIN_VERIFY_GENERAL (-59)
 #define E_PKI_PIN_VERIFY_SEC_STATUS_NOT_SATISFIED (-80)
 #define E_PKI_PIN_BLOCKED (-81)
+#define E_WRONG_PIN_0 (-352)
 #define E_PKI_PIN_UNBLOCK_GENERAL (-92)
 #define E_PKI_PIN_CHANGE_GENERAL (-93)
 #define E_ID_READ_FAMILYHEAD_DATA (-260)
