@@ -130,7 +130,7 @@ static int allowed(card *c, const char *ct, int id, const char *what, unsigned c
         snprintf(k, sizeof k, "%s.PIN%d", ct, pn);
         if (!card_get(c, k, NULL)) return E_ID_PIN_NOT_CREATED;
         int ret = check_pin(c, k, pin, E_WRONG_PIN_0);
-        if (ret) return ret > 0 ? E_WRONG_PIN_0 - (ret - 0xC0) : ret;
+        if (ret) return pin_error(ret);
     }
     if (ac[0] == PRIVATE)
     {

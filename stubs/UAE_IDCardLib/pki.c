@@ -110,6 +110,9 @@ int check_pin(card *c, const char *key, const WrappedByteArray *pin, int blocked
     return right ? 0 : left > 0 ? 0xC0 + left : blocked;
 }
 
+/* Turns check_pin's 0xC0 + tries left into the toolkit's E_WRONG_PIN_<tries left>; other codes stay. */
+int pin_error(int ret) { return ret > 0 ? E_WRONG_PIN_0 - (ret - 0xC0) : ret; }
+
 int pki_set_pin(card *c, const WrappedByteArray *pin)
 {
     if (pin == NULL || pin->Length < 4 || pin->Length > 16) return E_PKI_PIN_LENGTH_INCORRECT;
@@ -224,7 +227,7 @@ int MW_LoadRFUCertificate(uint32_t h, int rfu, WrappedByteArray *pin, WrappedByt
     card *c = card_of(h);
     if (c == NULL) return E_NO_CARDS_PRESENT;
     int ret = check_pin(c, "PKI.RFU.PIN", pin, E_PKI_PIN_BLOCKED);
-    if (ret != 0) return ret > 0 ? E_WRONG_PIN_0 - (ret - 0xC0) : ret;
+    if (ret != 0) return pin_error(ret);
     FILE *f = p12path ? fopen(p12path, "rb") : NULL;
     if (f == NULL) return E_INVALID_ARGUMENT_VALUE;
     PKCS12 *p12 = d2i_PKCS12_fp(f, NULL);

@@ -76,6 +76,8 @@ int count_try(card *c, const char *key, int right);
 /* Checks a PIN stored under key against its counter: 0 when right, else 0xC0 + tries left; the
  * last wrong try, and any try after it, answer blocked. */
 int check_pin(card *c, const char *key, const WrappedByteArray *pin, int blocked);
+/* Turns check_pin's 0xC0 + tries left into the toolkit's negative wrong-PIN code (pki.c). */
+int pin_error(int ret);
 /* Gives the PKI applet a new PIN (4 to 16 bytes) with all its tries. */
 int pki_set_pin(card *c, const WrappedByteArray *pin);
 
