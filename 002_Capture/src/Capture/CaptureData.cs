@@ -66,6 +66,7 @@ namespace Capture
             }
 
             var l_returnData = l_captureData.getData();
+            l_captureData.Dispose();
 
             return l_returnData;
 
@@ -141,7 +142,8 @@ namespace Capture
                 var l_key = "";
                 var l_value = "";
 
-                var l_xmlReader = new XmlTextReader(fileName);
+                using (var l_xmlReader = new XmlTextReader(fileName))
+                {
                 // Setting this to null stops the reader from fetching external DTDs or entities.
                 l_xmlReader.XmlResolver = null;
                 while (l_xmlReader.Read())
@@ -175,6 +177,7 @@ namespace Capture
                             l_returnHash.Add(l_key, l_value);
                         }
                     }
+                }
                 }
             }
             catch (Exception e)
