@@ -80,6 +80,7 @@ namespace com.obrovan.aeos.cardprinter
             {
                 m_layoutConditionalField = (String)currentUserKey.GetValue("LayoutConditionalField", "");
                 m_layoutExtension = (String)currentUserKey.GetValue("LayoutExtension", "");
+                currentUserKey.Close();
             }
         }
 
