@@ -63,7 +63,8 @@ namespace Security.Tests
         public void J9_DigitalSignatureInitializeAndDisconnect()
         {
             using (new SimulatedCard(discover: false))
-                Assert.Equal(new[] { "", "" }, Host("DigitalSignatureActiveX", "Initialize()", "Disconnect()"));
+                Assert.Equal(new[] { "", "", Code(ErrorCodes.E_UNKNOWN_ERROR), Code(ErrorCodes.E_UNKNOWN_ERROR) },
+                    Host("DigitalSignatureActiveX", "Initialize()", "Disconnect()", "PKIChangePIN(1234,5678)", "PKIResetPIN(" + address + ",2468)"));
             using (new SimulatedCard(t => t.Substring(0, t.IndexOf("[card]")), discover: false))
                 Assert.Equal(Code(ErrorCodes.E_NO_CARDS_PRESENT), Host("DigitalSignatureActiveX", "Initialize()")[0]);
             Environment.SetEnvironmentVariable("UAE_IDCARD_FILE", null);

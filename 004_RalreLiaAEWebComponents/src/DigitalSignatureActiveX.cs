@@ -154,6 +154,10 @@ namespace RalreLia.AE.WebComponents
             {
                 return ex.Code.ToString();
             }
+            catch (Exception)
+            {
+                return ErrorCodes.E_UNKNOWN_ERROR.ToString();
+            }
 
             return "";            
         }
@@ -175,6 +179,10 @@ namespace RalreLia.AE.WebComponents
             catch (MiddlewareException e)
             {
                 return e.Code.ToString();
+            }
+            catch (Exception)
+            {
+                return ErrorCodes.E_UNKNOWN_ERROR.ToString();
             }
 
             return "";
