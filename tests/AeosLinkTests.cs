@@ -42,7 +42,7 @@ namespace Security.Tests
                 finally
                 {
                     channel.Dispose();
-                    ChannelServices.UnregisterChannel(ChannelServices.GetChannel(Ch.Elca.Iiop.IiopChannel.DefaultName));
+                    Assert.Null(ChannelServices.GetChannel(Ch.Elca.Iiop.IiopChannel.DefaultName));
                 }
             }
         }

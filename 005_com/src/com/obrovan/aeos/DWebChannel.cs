@@ -89,6 +89,7 @@ namespace com.obrovan.aeos
 			// builds a new instance; nothing is cleared when no channel was created.
 			if (m_channel != null)
 			{
+				System.Runtime.Remoting.Channels.ChannelServices.UnregisterChannel(m_channel);
 				m_channel = null;
 				m_Channel = null;
 			}
@@ -250,6 +251,7 @@ namespace com.obrovan.aeos
             }
             catch(Exception ex)
             {
+              clientSer.Close();
               Trace.WriteLine(@"resolveClientIP: Connection fails using "+iAdr+" due to: "+ex.Message);
             }
           }
