@@ -158,24 +158,27 @@ namespace com.obrovan.aeos.capturedocument
 					// With the default prefix and machine name PC01 this is "CaptureDoc_PC01".
 					string capName = m_Prefix + m_CaptureName;
 
-					RemotingServices.Marshal(m_captureService, capName);
+					if (m_captureService != null)
+					{
+						RemotingServices.Marshal(m_captureService, capName);
 
-					m_threadServer = new Thread(new ThreadStart(ThreadServer));
-					// Background, so this thread never keeps the process alive once
-					// Application.Run returns.
-					m_threadServer.IsBackground = true;
-					// Set before Start so the loop condition is already true when the thread first
-					// checks it.
-					m_bThreadrunning = true;
-					m_threadServer.Start();		
+						m_threadServer = new Thread(new ThreadStart(ThreadServer));
+						// Background, so this thread never keeps the process alive once
+						// Application.Run returns.
+						m_threadServer.IsBackground = true;
+						// Set before Start so the loop condition is already true when the thread first
+						// checks it.
+						m_bThreadrunning = true;
+						m_threadServer.Start();		
+					}
 				}
 			}
 			else
 			{
 				Trace.WriteLine("<CaptureDriver> is not a known class");
 			}
-			// Still false when the type was missing or in another namespace, so the form disposes
-			// itself and Application.Run returns.
+			// Still false when the type was missing or in another namespace, or the driver was not
+			// created, so the form disposes itself and Application.Run returns.
 			if (m_bThreadrunning != true)
 			{
 				Dispose(true);// Exit the application
