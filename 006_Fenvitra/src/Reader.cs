@@ -44,6 +44,7 @@ namespace Fenvitra
 				if (!flag)
 				{
 					Log.SaveLogFile("No OCR data found.",OCR.log_flag);
+					val5.Dispose();
 					return null;
 				}
 
