@@ -538,7 +538,7 @@ internal class Module
             uint v1 = (*(array + i) != null) ? wcslen(*(array + i)) : 0;
             IntPtr ptr = new IntPtr(*(array + i));
             uint len = v1;
-            strarray[i] = Marshal.PtrToStringUni(ptr, (int)len);
+            strarray[i] = (ptr != IntPtr.Zero) ? Marshal.PtrToStringUni(ptr, (int)len) : String.Empty;
         }
         if (free && array != null) ag((byte*)array);
         return strarray;
