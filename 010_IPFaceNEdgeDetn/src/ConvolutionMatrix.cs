@@ -12,7 +12,7 @@ namespace IPFaceNEdgeDetn
         #region Function to set matrix size
         public ConvolutionMatrix(int size)
         {
-            MatrixSize = 3;
+            MatrixSize = size;
             Matrix = new double[size, size];
         }
         #endregion
