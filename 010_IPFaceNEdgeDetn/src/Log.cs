@@ -22,7 +22,7 @@ namespace IPFaceNEdgeDetn
             {
                 if (File.Exists("log.txt") == false)
                 {
-                    File.Create("log.txt");
+                    File.Create("log.txt").Dispose();
                 }
             }
         }
@@ -41,7 +41,7 @@ namespace IPFaceNEdgeDetn
             {
                 if (File.Exists("log.txt") == false)
                 {
-                    File.Create("log.txt");
+                    File.Create("log.txt").Dispose();
                 }
             }
         }
