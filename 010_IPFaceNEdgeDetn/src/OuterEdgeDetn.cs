@@ -42,6 +42,7 @@ namespace IPFaceNEdgeDetn
                 FiltersSequence seq = new FiltersSequence();
                 seq.Add(Grayscale.CommonAlgorithms.BT709);
                 seq.Add(new OtsuThreshold());
+                bitmapImage.Dispose();
                 bitmapImage = seq.Apply(original);
                 Log.SaveLogFile("Image coverstion to grayscale ended Edge Detection.......");
 
@@ -78,7 +79,7 @@ namespace IPFaceNEdgeDetn
                     corners = PointsCloud.FindQuadrilateralCorners(edgePoints);
                     cardImg = filter.Apply(original);
 
-                    if ((corners[3].X - corners[0].X) < 650)
+                    if (corners.Count < 4 || (corners[3].X - corners[0].X) < 650)
                         cardImg.RotateFlip(RotateFlipType.RotateNoneFlipNone);
                     else
                         cardImg.RotateFlip(RotateFlipType.Rotate270FlipNone);
