@@ -93,7 +93,7 @@ namespace IPFaceNEdgeDetn
                         //skin segmentation
                         if (((red >= 51) && (red <= 117.3)) &&
                             ((green <= ((1.8) * red) - 102)) ||
-                            ((red > 117.3) && (red <= 204) && (green <= ((-red) + 1))))
+                            ((red > 117.3) && (red <= 204) && (green <= ((-red) + 255))))
                         {
                             SetPixel(outputData1, x, y, lpxl, PixelSize1);
                         }
@@ -208,6 +208,7 @@ namespace IPFaceNEdgeDetn
                 FiltersSequence seq = new FiltersSequence();
                 seq.Add(Grayscale.CommonAlgorithms.BT709);
                 seq.Add(new OtsuThreshold());
+                bitmapImage.Dispose();
                 bitmapImage = seq.Apply(outputImage);
                 Log.SaveLogFile("Image coverstion to grayscale ended in Face Detection.......");
 
@@ -226,6 +227,7 @@ namespace IPFaceNEdgeDetn
                 m.Factor = peakValue * 4;
 
                 Convolution3x3(bitmapImage, m);
+                bitmapImage.Dispose();
             }
             catch (Exception ex)
             {
@@ -244,7 +246,7 @@ namespace IPFaceNEdgeDetn
 
                 Bitmap outputBitmap3 = new Bitmap(b.Width, b.Height);
                 BitmapData outputData3 = LockImage(outputBitmap3);
-                BitmapData inputData3 = LockImage(outputImage);
+                BitmapData inputData3 = LockImage(inputImage3);
 
                 int PixelSize1 = GetPixelSize(outputData3);
                 int PixelSize2 = GetPixelSize(inputData3);
@@ -275,7 +277,9 @@ namespace IPFaceNEdgeDetn
                 }
 
                 UnlockImage(outputBitmap3, outputData3);
-                UnlockImage(outputImage, inputData3);
+                UnlockImage(inputImage3, inputData3);
+                inputImage3.Dispose();
+                outputImage.Dispose();
                 outputImage = outputBitmap3;
                 Log.SaveLogFile("Image Convolution ended in Face Detection.......");
             }
@@ -370,12 +374,14 @@ namespace IPFaceNEdgeDetn
                 Log.SaveLogFile("cropping image face started in Face Detection .......");
                 Bitmap image = new Bitmap(inputImage);
                 Bitmap outbit = image.Clone(new Rectangle(leftp, rightp, wid, heigt), image.PixelFormat);
+                image.Dispose();
                 outputImage = outbit;
                 Log.SaveLogFile("cropping image face ended in Face Detection.......");
             }
             catch (Exception ex)
             {
                 Log.SaveErrorFile("Error in finding Cropping face Image in Face Detection", ex);
+                outputImage = null;
             }
         }
         #endregion
