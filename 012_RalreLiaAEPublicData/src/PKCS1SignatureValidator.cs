@@ -46,10 +46,12 @@ namespace RalreLia.AE.PublicData
 			{
 				if (fileInfo[i].Extension.ToLower().EndsWith(".cer"))
 				{
-					X509Certificate2 cert = new X509Certificate2(fileInfo[i].FullName);
-					if (validateSignature(cert, signedData, signature))
+					using (X509Certificate2 cert = new X509Certificate2(fileInfo[i].FullName))
 					{
-						return true;
+						if (validateSignature(cert, signedData, signature))
+						{
+							return true;
+						}
 					}
 				}
 			}
