@@ -10,7 +10,7 @@ namespace RalreLia.AE.PublicData
     /// </summary>
     public class PublicDataParser
     {
-        private static PKCS1SignatureValidator validator;
+        private PKCS1SignatureValidator validator;
 
         private byte[] signatureHeader;
 
