@@ -93,7 +93,7 @@ namespace MineVel
                         oImageDocument.EvenBrightness();
                         process_image = oImageDocument.ColorImage;
                         FREngine.ImageDocument oImageDocument1 = engineLoader.Engine.PrepareAndOpenImage(ImagePath2, oPrepareImageMode, null, documentInfo);
-                        imgOrig = oImageDocument.ColorImage;
+                        imgOrig = oImageDocument1.ColorImage;
 
                         imageModification1 = engineLoader.Engine.CreateImageModification();
                         FREngine.Region region1 = engineLoader.Engine.CreateRegion();
@@ -177,7 +177,7 @@ namespace MineVel
                                     process_image.WriteToFile(CroppedImagePath, FREngine.ImageFileFormatEnum.IFF_JPEG, imageModification, ob);
                                     subImageName1 = recognitn_char(Path, data_path);
                                     subImageName1 = Chk_No(subImageName1);
-                                    subImageName1 = NoValidn(subImageName1);
+                                    StaticDataFeilds.documentNumber = NoValidn(subImageName1);
 
                                     CroppedImageName = "croppedexpiry.Tif";
                                     CroppedImagePath = Path + "\\" + CroppedImageName;
@@ -187,7 +187,7 @@ namespace MineVel
                                     imageModification.AddClipRegion(region33);
                                     ob = null;
                                     process_image.WriteToFile(CroppedImagePath, FREngine.ImageFileFormatEnum.IFF_JPEG, imageModification, ob);
-                                    subImageName2 = recognitn_char(Path, data_path);
+                                    StaticDataFeilds.expiryDate = recognitn_char(Path, data_path);
 
                                     CroppedImageName = "croppedDOB.Tif";
                                     CroppedImagePath = Path + "\\" + CroppedImageName;
@@ -215,11 +215,11 @@ namespace MineVel
                                     if (!subImageName7.Equals(" ") && !subImageName7.Equals(""))
                                     {
                                         int len = subImageName7.Length;
-                                        string nationality7 = subImageName7.Substring(len - 2);
+                                        string nationality7 = subImageName7.Substring(Math.Max(0, len - 2));
                                         int index = subImageName7.IndexOf("/");
 
                                         if (index != -1)
-                                            StaticDataFeilds.nationality = subImageName7.Substring(0, index - 1);
+                                            StaticDataFeilds.nationality = subImageName7.Substring(0, index).Trim();
                                     }
 
 
@@ -277,11 +277,11 @@ namespace MineVel
                                     if (!StaticDataFeilds.nationality.Equals(" ") && !StaticDataFeilds.nationality.Equals(""))
                                     {
                                         int len = StaticDataFeilds.nationality.Length;
-                                        string nationality7 = StaticDataFeilds.nationality.Substring(len - 2);
+                                        string nationality7 = StaticDataFeilds.nationality.Substring(Math.Max(0, len - 2));
                                         int index = StaticDataFeilds.nationality.IndexOf("/");
 
                                         if (index != -1)
-                                            StaticDataFeilds.nationality = StaticDataFeilds.nationality.Substring(0, index - 1);
+                                            StaticDataFeilds.nationality = StaticDataFeilds.nationality.Substring(0, index).Trim();
                                     }
                                 }
                                 if (StaticDataFeilds.expiryDate != null && StaticDataFeilds.expiryDate != "")
@@ -364,7 +364,7 @@ namespace MineVel
                                 {
                                     StaticDataFeilds.nationality = StaticDataFeilds.nationality.Trim();
                                     int len = StaticDataFeilds.nationality.Length;
-                                    string nationality7 = StaticDataFeilds.nationality.Substring(len - 2);
+                                    string nationality7 = StaticDataFeilds.nationality.Substring(Math.Max(0, len - 2));
                                     int index = StaticDataFeilds.nationality.IndexOf("/");
                                     if (index != -1)
                                     {
@@ -510,7 +510,7 @@ namespace MineVel
 
                                 if (StaticDataFeilds.dateOfBirth != null && StaticDataFeilds.dateOfBirth != "")
                                 {
-                                    if (StaticDataFeilds.dateOfBirth.Length > 10)
+                                    if (StaticDataFeilds.dateOfBirth.Length >= 10)
                                         StaticDataFeilds.dateOfBirth = Chk_Date(StaticDataFeilds.dateOfBirth);
                                     else
                                         StaticDataFeilds.dateOfBirth = "";
@@ -668,7 +668,7 @@ namespace MineVel
                                     StaticDataFeilds.documentNumber = recognitn_char(Path, data_path);
                                     if (StaticDataFeilds.documentNumber.Contains("NO") || StaticDataFeilds.documentNumber.Contains("N0"))
                                     {
-                                        StaticDataFeilds.documentNumber = StaticDataFeilds.documentNumber.Substring(6);
+                                        StaticDataFeilds.documentNumber = StaticDataFeilds.documentNumber.Substring(Math.Min(6, StaticDataFeilds.documentNumber.Length));
                                     }
                                     StaticDataFeilds.documentNumber = Chk_No(StaticDataFeilds.documentNumber);
                                     StaticDataFeilds.documentNumber = NoValidn(StaticDataFeilds.documentNumber);
@@ -804,7 +804,7 @@ namespace MineVel
                         {
                             try
                             {
-                                if (StaticDataFeilds.firstName != null || StaticDataFeilds.firstName != " ")
+                                if (StaticDataFeilds.firstName != null && StaticDataFeilds.firstName.Trim().Contains(" "))
                                 {
                                     StaticDataFeilds.firstName = StaticDataFeilds.firstName.Trim();
                                     int index1 = StaticDataFeilds.firstName.IndexOf(" ");
@@ -812,6 +812,10 @@ namespace MineVel
                                     String lname = StaticDataFeilds.firstName.Substring(index1 + 1);
                                     StaticDataFeilds.firstName = fname;
                                     StaticDataFeilds.lastName = lname;
+                                }
+                                else
+                                {
+                                    StaticDataFeilds.lastName = null;
                                 }
                             }
                             catch (Exception ex)
@@ -983,7 +987,7 @@ namespace MineVel
             value = value.Replace('0', 'O');
             value = value.Replace('6', 'G');
             value = value.Replace('5', 'S');
-            value = value.Replace('8', 'S');
+            value = value.Replace('8', 'B');
             value = value.Replace('2', 'Z');
             return value;
         }
