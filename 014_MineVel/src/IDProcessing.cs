@@ -113,7 +113,7 @@ namespace MineVel
                 value = value.Replace("0", "O");
                 value = value.Replace('6', 'G');
                 value = value.Replace('5', 'S');
-                value = value.Replace('8', 'S');
+                value = value.Replace('8', 'B');
                 value = value.Replace('2', 'Z');
                 return value;
             }
@@ -281,7 +281,7 @@ namespace MineVel
                         catch (Exception ex)
                         {
                             
-                            return;
+                            throw;
                         }
 
                         sourceSettings.Resolution = 300;
@@ -526,9 +526,9 @@ namespace MineVel
                                             }
                                             d = Nationality.IndexOf("/");
                                             if (d != -1)
-                                                Nationality = Nationality.Substring(0, d - 1);
+                                                Nationality = Nationality.Substring(0, d);
                                             else
-                                                Nationality = Nationality.Substring(0, Nationality.Length - 2);
+                                                Nationality = Nationality.Substring(0, Math.Max(0, Nationality.Length - 2));
                                             Nationality = Nationality.Trim();
                                             Nationality = docNameValidn(Nationality);
                                         }
@@ -1003,7 +1003,7 @@ namespace MineVel
                                     Nationality = Nationality.Substring(d + 1);
                                 d = Nationality.IndexOf("/");
                                 if (d != -1)
-                                    Nationality = Nationality.Substring(0, d - 1);
+                                    Nationality = Nationality.Substring(0, d);
 
 
                                 Nationality = Nationality.Trim();
@@ -1360,7 +1360,7 @@ namespace MineVel
                                 gender = recognitn_char();
 
 
-                                if (!GivenName.Equals(" ") && !GivenName.Equals(""))
+                                if (!gender.Equals(" ") && !gender.Equals(""))
                                 {
                                     int bindx = gender.IndexOf("/");
                                     if (bindx != -1)
@@ -1405,7 +1405,7 @@ namespace MineVel
                                         if (bindx != -1)
                                             Nationality = Nationality.Substring(bindx + 1);
                                         else
-                                            Nationality = Nationality.Substring(0, Nationality.Length - 2);
+                                            Nationality = Nationality.Substring(0, Math.Max(0, Nationality.Length - 2));
                                     }
 
                                     Nationality = Nationality.Trim();
@@ -1622,9 +1622,12 @@ namespace MineVel
                                 ob = null;
                                 process_image.WriteToFile(CroppedImagePath, ImageFileFormatEnum.IFF_Jpeg, imageModification, ob);
 
-                                System.Drawing.Bitmap FlipTargetDotCord = (System.Drawing.Bitmap)System.Drawing.Image.FromFile(appPath + "\\OCR\\" + CroppedImageName);
+                                System.Drawing.Bitmap FlipTargetDotCord;
+                                using (System.Drawing.Image srcFlip = System.Drawing.Image.FromFile(appPath + "\\OCR\\" + CroppedImageName))
+                                    FlipTargetDotCord = new System.Drawing.Bitmap(srcFlip);
                                 FlipTargetDotCord.RotateFlip(System.Drawing.RotateFlipType.Rotate90FlipNone);
-                                FlipTargetDotCord.Save(appPath + "\\OCR\\" + CroppedImageName);
+                                FlipTargetDotCord.Save(appPath + "\\OCR\\" + CroppedImageName, System.Drawing.Imaging.ImageFormat.Jpeg);
+                                FlipTargetDotCord.Dispose();
 
                                 Log.SaveLogFile("Recognizing the ExpDate....................", log_flag);
 
@@ -1983,7 +1986,7 @@ namespace MineVel
                                     DocNum = recognitn_char();
                                     if (DocNum.Contains("NO") || DocNum.Contains("N0"))
                                     {
-                                        DocNum = DocNum.Substring(6);
+                                        DocNum = DocNum.Length >= 6 ? DocNum.Substring(6) : "";
                                     }
                                     else
                                     {
