@@ -65,6 +65,7 @@ namespace MineVel
                 int dwCount = 100;
                 byte[] ss = new byte[dwCount];
                 int good = stream.Read(ss, 0, dwCount);
+                Array.Resize(ref ss, good);
                 try
                 {
                     foreach (byte s in ss)
@@ -144,7 +145,7 @@ namespace MineVel
                 if (MainArr.Count > 0)
                 {
                     first = MainArr[0].ToString();
-                    second = MainArr[1].ToString();
+                    second = MainArr.Count > 1 ? MainArr[1].ToString() : "";
                     Log.SaveLogFile("First String: " + first, logflag);
                     Log.SaveLogFile("second String: " + second, logflag);
                     string[] strArray = first.Split(new string[] { "<<" }, StringSplitOptions.RemoveEmptyEntries);
@@ -198,7 +199,7 @@ namespace MineVel
                                     {
                                         issustate = str6.Substring(0, 3);
                                         issustate = this.GetValidCountryCode(issustate);
-                                        CountryofResidence = str4;
+                                        CountryofResidence = issustate;
                                         this.familyname = str6.Substring(3);
                                         FamilyName = this.familyname;
                                         isNumber = true;
@@ -792,7 +793,7 @@ namespace MineVel
             value = value.Replace("0", "O");
             value = value.Replace('6', 'G');
             value = value.Replace('5', 'S');
-            value = value.Replace('8', 'S');
+            value = value.Replace('8', 'B');
             value = value.Replace('2', 'Z');
             return value;
         }
@@ -820,7 +821,7 @@ namespace MineVel
                             num2++;
                             if (num2 == 1)
                             {
-                                second = second1.Substring(0, 2);
+                                second = second1.Substring(0, Math.Min(2, second1.Length));
                                 Doctype = second;
                                 if ((second1.Length > 1) && (second1.Length != 30))
                                 {
@@ -905,7 +906,7 @@ namespace MineVel
                                     }
                                     if (part.Length > 18)
                                     {
-                                        nationality = part.Substring(16, 3);
+                                        nationality = part.Substring(15, 3);
                                         nationality = this.GetValidCountryCode(nationality);
                                         Nationality = nationality;
                                     }
@@ -994,8 +995,9 @@ namespace MineVel
                     IDProcessing.DocType = "NID";
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Log.SaveErrorFile("Error in GetDataNID()", ex, logflag);
                 IDProcessing.DocType = "OC";
             }
         }
