@@ -77,6 +77,8 @@ namespace MineVel
                 else
                 {
                     SmartChipStaticVariables.readerMgr = new ReaderManagement();
+                    SmartChipStaticVariables.readerMgr.EstablishContext();
+                    SmartChipStaticVariables.readerMgr.DiscoverReaders();
                 }
                 if (SmartChipStaticVariables.readerMgr.Readers == null || SmartChipStaticVariables.readerMgr.Readers.Length == 0)
                 {
@@ -243,7 +245,7 @@ namespace MineVel
                                                                     }
                                                                     else
                                                                     {
-                                                                        firstName = firstName + " " + splitNmaes[i];
+                                                                        firstName = (firstName == "") ? splitNmaes[i] : firstName + " " + splitNmaes[i];
                                                                     }
                                                                 }
                                                                 Log.SaveLogFile("strLastName : " + lastName + " First Name :" + firstName, log_flag);
@@ -338,22 +340,30 @@ namespace MineVel
                 }
                 DateTime st = DateTime.Now;
                 double dur = 0;
-                if (LoadPublicData())
+                try
                 {
-                    if (!LoadPublicDataEx())
+                    if (LoadPublicData())
+                    {
+                        if (!LoadPublicDataEx())
+                        {
+                            SmartChipStaticVariables.reader.Disconnect();
+                            return false;
+                        }
+
+                    }
+                    else
                     {
                         SmartChipStaticVariables.reader.Disconnect();
                         return false;
                     }
-
                 }
-                else
+                catch (Exception)
                 {
                     SmartChipStaticVariables.reader.Disconnect();
-                    return false;
+                    throw;
                 }
                 TimeSpan elapsed = DateTime.Now.Subtract(st);
-                dur = elapsed.Seconds + (elapsed.Milliseconds / 1000d);
+                dur = elapsed.TotalSeconds;
                 Log.SaveLogFile("Reading Public Data In " + dur + " seconds", log_flag);
                 SmartChipStaticVariables.reader.Disconnect();
                 return true;
@@ -473,13 +483,13 @@ namespace MineVel
             try
             {
                 StaticDataFeilds.gender = PublicDataUtils.GetSex(Utils.ByteArrayToUTF8String(publicData.Sex));
-                if ((StaticDataFeilds.gender != null) || (StaticDataFeilds.gender != ""))
+                if ((StaticDataFeilds.gender != null) && (StaticDataFeilds.gender != ""))
                 {
                     if ((StaticDataFeilds.gender == "Male") || (StaticDataFeilds.gender == "MALE"))
                     {
                         StaticDataFeilds.gender = "M";
                     }
-                    else
+                    else if ((StaticDataFeilds.gender == "Female") || (StaticDataFeilds.gender == "FEMALE"))
                         StaticDataFeilds.gender = "F";
                 }
                 StaticDataFeilds.faceImage = publicData.Photography;
