@@ -120,6 +120,8 @@ namespace MineVel
                 StaticDataFeilds.HomeStreetEnglish=null;
                 StaticDataFeilds.EmirateDescriptionEnglish=null;
                 StaticDataFeilds.spouseName = null;
+                StaticDataFeilds.cardNumber = null;
+                StaticDataFeilds.fullName = null;
                 
 
             }
