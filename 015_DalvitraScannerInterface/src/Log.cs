@@ -1,10 +1,10 @@
 /*
  * Appends timestamped entries to one text file in the running executable's folder, and deletes
- * that file once today is past its creation date plus 30 days, so the log rolls over about
+ * that file and starts it anew once today is past its creation date plus 30 days, so the log rolls over about
  * monthly. SaveErrorFile, SaveIntLogFile and SaveLogFile share one sequence: check the flag, run
  * clearLog, open the file for append, write, and close it when the using block ends. If an
  * IOException is thrown, the entry is dropped and the file is only created when it is absent.
- * clearLog reports a failed delete through SaveErrorFile, which calls clearLog again. testLog
+ * clearLog reports a failed delete through SaveErrorFile once, not again from inside that report. testLog
  * writes to a fixed file under C:\Temp and never runs the age check.
  */
 using System;
@@ -22,6 +22,9 @@ namespace MineVel
         /// </summary>
         public static string log_path = Path.GetDirectoryName(Application.ExecutablePath);
 
+        [ThreadStatic]
+        private static bool reportingClearFailure;
+
         /// <summary>
         /// Writes a header line with date, time and method.ToString(), then the exception's full
         /// text (type, message and stack trace), then a blank line that separates entries. A string
@@ -33,7 +36,7 @@ namespace MineVel
             if (log_flag == true)
             {
                 // The age check runs before the file is opened. If the old file is deleted here,
-                // the append below starts a new one.
+                // a new empty one is started with the current creation time.
                 clearLog(log_flag);
                 try
                 {
@@ -62,7 +65,7 @@ namespace MineVel
                     // not retried.
                     if (!File.Exists(log_path + ("\\DalvitraInterface_log.txt")))
                     {
-                        File.Create(log_path + ("\\DalvitraInterface_log.txt"));
+                        File.Create(log_path + ("\\DalvitraInterface_log.txt")).Dispose();
                     }
                 }
             }
@@ -93,13 +96,26 @@ namespace MineVel
                     if (result > 0)
                     {
                         File.Delete(log_path + "\\DalvitraInterface_log.txt");
+                        File.Create(path).Dispose();
+                        File.SetCreationTime(path, DateTime.Now);
                     }
                 }
             }
             catch (Exception exception)
             {
                 // Any failure in the check or the delete is logged under the same flag.
-                SaveErrorFile("Not Able to delete File", exception, log_flag);
+                if (!reportingClearFailure)
+                {
+                    reportingClearFailure = true;
+                    try
+                    {
+                        SaveErrorFile("Not Able to delete File", exception, log_flag);
+                    }
+                    finally
+                    {
+                        reportingClearFailure = false;
+                    }
+                }
             }
         }
 
@@ -133,7 +149,7 @@ namespace MineVel
                 {
                     if (!File.Exists(log_path + ("\\DalvitraInterface_log.txt")))
                     {
-                        File.Create(log_path + ("\\DalvitraInterface_log.txt"));
+                        File.Create(log_path + ("\\DalvitraInterface_log.txt")).Dispose();
                     }
                 }
             }
@@ -167,7 +183,7 @@ namespace MineVel
                 {
                     if (!File.Exists(log_path + ("\\DalvitraInterface_log.txt")))
                     {
-                        File.Create(log_path + ("\\DalvitraInterface_log.txt"));
+                        File.Create(log_path + ("\\DalvitraInterface_log.txt")).Dispose();
                     }
                 }
             }
@@ -200,9 +216,9 @@ namespace MineVel
                 {
                     // As in the other writers, the failed entry is lost and only the file's
                     // existence is ensured.
-                    if (!File.Exists("C:\\Temp\\DalvitraInterface_log.txt"))
+                    if (!File.Exists("C:\\Temp\\DalvitraInterface_log.txt") && Directory.Exists("C:\\Temp"))
                     {
-                        File.Create("C:\\Temp\\DalvitraInterface_log.txt");
+                        File.Create("C:\\Temp\\DalvitraInterface_log.txt").Dispose();
                     }
                 }
             }
