@@ -1,4 +1,7 @@
+using System.Collections;
 using System.Text;
+using Org.BouncyCastle.Cms;
+using Org.BouncyCastle.X509.Store;
 using RalreLia.AE.Signature.CMS;
 using RalreLia.AE.Signature.XML;
 using Xunit;
@@ -27,6 +30,18 @@ namespace Security.Tests
             var upgrade = new PKCS7SignatureUpgrade();
             byte[] wrong = Key.Sign(Encoding.ASCII.GetBytes("something else"));
             Assert.False(upgrade.verifyPKCS7(upgrade.UpgradeSignature(wrong, Key.Certificate, Data, false)));
+        }
+
+        [Fact]
+        public void Pkcs7WithoutSignerOrSignerCertificateIsRefused()
+        {
+            var upgrade = new PKCS7SignatureUpgrade();
+            CmsSignedData unsigned = new CmsSignedDataGenerator().Generate(new CmsProcessableByteArray(Data), true);
+            Assert.False(upgrade.verifyPKCS7(unsigned.GetEncoded()));
+            Assert.False(upgrade.verifyPKCS7(Data, unsigned.GetEncoded()));
+            IX509Store none = X509StoreFactory.Create("Certificate/Collection", new X509CollectionStoreParameters(new ArrayList()));
+            CmsSignedData signed = new CmsSignedData(upgrade.UpgradeSignature(Key.Sign(Data), Key.Certificate, Data, false));
+            Assert.False(upgrade.verifyPKCS7(CmsSignedData.ReplaceCertificatesAndCrls(signed, none, none, null).GetEncoded()));
         }
 
         [Fact]

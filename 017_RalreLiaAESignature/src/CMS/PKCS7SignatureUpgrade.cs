@@ -80,13 +80,14 @@ namespace RalreLia.AE.Signature.CMS
             IX509Store x509Certs = signed.GetCertificates("Collection");
             SignerInformationStore signers = signed.GetSignerInfos();
             ICollection c = signers.GetSigners();
+            if (c.Count == 0) return false;
             System.Collections.IEnumerator it = c.GetEnumerator();
             while (it.MoveNext())
             {
                 SignerInformation signer = (SignerInformation)it.Current;
                 ICollection certCollection = x509Certs.GetMatches(signer.SignerID);
                 System.Collections.IEnumerator certIt = certCollection.GetEnumerator();
-                certIt.MoveNext();
+                if (!certIt.MoveNext()) return false;
                 X509Certificate cert = (X509Certificate)certIt.Current;
                 if (signer.Verify(cert.GetPublicKey()) == false)
                 {
@@ -104,13 +105,14 @@ namespace RalreLia.AE.Signature.CMS
             IX509Store x509Certs = signed.GetCertificates("Collection");
             SignerInformationStore signers = signed.GetSignerInfos();
             ICollection c = signers.GetSigners();
+            if (c.Count == 0) return false;
             System.Collections.IEnumerator it = c.GetEnumerator();
             while (it.MoveNext())
             {
                 SignerInformation signer = (SignerInformation)it.Current;
                 ICollection certCollection = x509Certs.GetMatches(signer.SignerID);
                 System.Collections.IEnumerator certIt = certCollection.GetEnumerator();
-                certIt.MoveNext();
+                if (!certIt.MoveNext()) return false;
                 X509Certificate cert = (X509Certificate)certIt.Current;
                 if (signer.Verify(cert.GetPublicKey()) == false)
                 {
