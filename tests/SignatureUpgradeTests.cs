@@ -48,8 +48,9 @@ namespace Security.Tests
         public void XmlDSigRoundTripAndChangedDocument()
         {
             var upgrade = new XMLSignatureUpgrade();
-            byte[] toSign = upgrade.InitSign(Encoding.ASCII.GetBytes("<doc><amount>100</amount></doc>"), Key.Certificate);
+            byte[] toSign = upgrade.InitSign(Encoding.UTF8.GetBytes("<doc><payee>Zoë</payee><amount>100</amount></doc>"), Key.Certificate);
             byte[] signed = upgrade.UpgradeSignature(Key.Sign(toSign));
+            Assert.Contains("<payee>Zoë</payee>", Encoding.UTF8.GetString(signed));
             var verifier = new XMLSignatureUpgrade();
             Assert.True(verifier.VerifyXmlDSig(signed));
             string changed = Encoding.UTF8.GetString(signed).Replace(">100<", ">900<");

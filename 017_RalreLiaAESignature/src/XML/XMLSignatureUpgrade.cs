@@ -28,7 +28,7 @@ namespace RalreLia.AE.Signature.XML
             doc = new XmlDocument();
             doc.XmlResolver = null;
             doc.PreserveWhitespace = true;
-            doc.LoadXml(System.Text.Encoding.ASCII.GetString(data));
+            doc.LoadXml(System.Text.Encoding.UTF8.GetString(data));
 
             //Computer Signature (DigestValue only, SignatureValue remains NULL => To Be Upgraded!)
             signer = new SignedXml(doc);
@@ -99,7 +99,7 @@ namespace RalreLia.AE.Signature.XML
             XmlDocument doc = new XmlDocument();
             doc.XmlResolver = null;
             doc.PreserveWhitespace = true;
-            doc.LoadXml(System.Text.Encoding.ASCII.GetString(xmldsig));
+            doc.LoadXml(System.Text.Encoding.UTF8.GetString(xmldsig));
 
             SignedXml signedXml = new SignedXml(doc);
 
