@@ -159,6 +159,8 @@ namespace RalreLia.AE.Biometrics
                 firstTemplate.FingerIndex = finger1IndexId;
                 firstTemplate.Format = 1; //ISO
                 firstTemplate.Fingerprint = finger1;
+                finger2DataStartIndex = startIndex;
+                finger2DataLength = fileLen;
             }
 
             // finger2StartIndex still holds its initial 4 here, so parsing continues only while
@@ -219,7 +221,7 @@ namespace RalreLia.AE.Biometrics
             // fill SignedData
             currentTagStartIndex = finger2DataStartIndex + finger2DataLength;
 
-            // The signature tag is expected right after the second template's data. With tag 0x9E,
+            // The signature tag is expected right after the last template's data. With tag 0x9E,
             // the length form follows: 0x82 gives a two-byte length with the data one byte later,
             // and 0x81 gives a one-byte length. Without 0x9E the signature is empty.
             nextTagStartIndex = currentTagStartIndex + 2;
