@@ -13,6 +13,12 @@ namespace RalreLia.AE.PKI
                                                                    uint dwSubjectType, IntPtr pvSubject,
                                                                    uint dwIssuerType, IntPtr pvIssuer,
                                                                    uint dwFlags, IntPtr pvReserved);
+
+      [DllImport("crypt32.dll")]
+      private static extern int CertVerifyCRLTimeValidity(IntPtr pTimeToVerify, IntPtr pCrlInfo);
+
+      [DllImport("crypt32.dll", SetLastError = true)]
+      private static extern bool CertFreeCertificateContext(IntPtr pCertContext);
       /// <summary>
       /// Takes an X509Certificate2 and a raw CRL and does CRL checking for the
       /// cert with the CRL offline. The EnhancedKeyUsage is not checked.
@@ -59,6 +65,10 @@ namespace RalreLia.AE.PKI
                                                    0, IntPtr.Zero))
                throw new Exception(String.Concat("CRL signature verification error #", Marshal.GetLastWin32Error()));
 
+            // The CRL must not be past its next-update time (pCrlInfo follows dwCertEncodingType, pbCrlEncoded, cbCrlEncoded).
+            if (CertVerifyCRLTimeValidity(IntPtr.Zero, Marshal.ReadIntPtr(crlContext, 3 * IntPtr.Size)) > 0)
+               throw new Exception("CRL has expired");
+
             // Acquire and verify the Signer certificate context.
             certContext = Win32.CertCreateCertificateContext(
                 X509_ASN_ENCODING | PKCS_7_ASN_ENCODING,
@@ -82,7 +92,7 @@ namespace RalreLia.AE.PKI
                                                 CrlEntry.cExtension,
                                                 CrlEntry.rgExtension);
                if (extPtr.Equals(IntPtr.Zero))
-                  throw new Exception("CertFindExtension found no CRL Reason Code");
+                  return false;
 
                Win32.CERT_EXTENSION extData = (Win32.CERT_EXTENSION)Marshal.PtrToStructure(extPtr, typeof(Win32.CERT_EXTENSION));
 
@@ -134,7 +144,7 @@ namespace RalreLia.AE.PKI
             if (!crlContext.Equals(IntPtr.Zero))
                Win32.CertFreeCRLContext(crlContext);
             if (!certContext.Equals(IntPtr.Zero))
-               Win32.CertFreeCRLContext(certContext);
+               CertFreeCertificateContext(certContext);
          }
       }
    }
