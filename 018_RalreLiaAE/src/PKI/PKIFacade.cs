@@ -42,6 +42,7 @@ namespace RalreLia.AE.PKI
         protected X509Certificate2 authCertificate;
         protected X509Certificate2 signCertificate;
         protected X509Certificate2 rfuCertificate;
+        private int rfuCertificateNumber;
         #endregion
 
         #region Constructors
@@ -70,8 +71,8 @@ namespace RalreLia.AE.PKI
         #region Methods
         public void ExportRFUCertificate(int RFUNumber)
         {
-            // Once a certificate is cached, the call returns at once whatever RFUNumber is passed.
-            if (rfuCertificate != null) return;
+            // Once a certificate is cached for this RFUNumber, the call returns at once.
+            if (rfuCertificate != null && rfuCertificateNumber == RFUNumber) return;
 
             try
             {
@@ -82,6 +83,7 @@ namespace RalreLia.AE.PKI
                     throw new MiddlewareException(ret);
                 }
                 rfuCertificate = new X509Certificate2(buffer);
+                rfuCertificateNumber = RFUNumber;
             }
             catch (MiddlewareException ex)
             {
@@ -317,8 +319,11 @@ namespace RalreLia.AE.PKI
         /// </summary>
         public X509Crl DownloadCRL(string url)
         {
-            WebClient webClient = new WebClient();
-            byte[] rawCrl = webClient.DownloadData(url);
+            byte[] rawCrl;
+            using (WebClient webClient = new WebClient())
+            {
+                rawCrl = webClient.DownloadData(url);
+            }
             X509CrlParser crlParser = new X509CrlParser();
             X509Crl crl = crlParser.ReadCrl(rawCrl);
             return crl;
@@ -381,12 +386,12 @@ namespace RalreLia.AE.PKI
                 throw new MiddlewareException(ErrorCodes.E_PKI_CRL_INVALID_ISSUER);
             }
             
-            DateTime nextUpdate = DateTime.Now;
+            DateTime nextUpdate = DateTime.UtcNow;
             if (nextUpdate.CompareTo(crl.NextUpdate.Value) > 0)
             {
                 throw new MiddlewareException(ErrorCodes.E_PKI_CRL_EXPIRED);
             }
-            if (DateTime.Now.CompareTo(crl.ThisUpdate) < 0)
+            if (DateTime.UtcNow.CompareTo(crl.ThisUpdate) < 0)
             {
                 throw new MiddlewareException(ErrorCodes.E_PKI_CRL_NOT_YET_VALID);
             }
