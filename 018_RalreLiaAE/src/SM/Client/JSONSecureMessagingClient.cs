@@ -39,6 +39,7 @@ namespace RalreLia.AE.SM.Client
 			}
 			catch (Exception)
 			{
+				throw;
 			}
 			return "message=" + message.ToString(Newtonsoft.Json.Formatting.None);
 		}
