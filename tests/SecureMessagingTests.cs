@@ -82,15 +82,16 @@ namespace Security.Tests
                 var actions = new SecureMessagingActions(card.Reader);
                 foreach (var client in Clients())
                     Assert.True(actions.MatchOnCard(client, bio.FirstBit, sensor.CaptureAndConvert(FormatType.ISO_19794_CS, FingerIndexType.RIGHT_INDEX_TYPE)));
-                var wrong = Assert.Throws<MiddlewareException>(() => actions.MatchOnCard(new JSONSecureMessagingClient(address), bio.FirstBit,
+                var wrong = Assert.Throws<OnCardMatchingException>(() => actions.MatchOnCard(new JSONSecureMessagingClient(address), bio.FirstBit,
                     sensor.CaptureAndConvert(FormatType.ISO_19794_CS, FingerIndexType.LEFT_INDEX_TYPE)));
-                Assert.Equal(2, Assert.IsType<OnCardMatchingException>(wrong.InnerException).RemainingTry);
-                for (int i = 0; i < 2; i++)
-                    Assert.ThrowsAny<MiddlewareException>(() => actions.MatchOnCard(new SecureMessagingClient(address), bio.FirstBit,
-                        sensor.CaptureAndConvert(FormatType.ISO_19794_CS, FingerIndexType.LEFT_INDEX_TYPE)));
+                Assert.Equal(2, wrong.RemainingTry);
+                Assert.Equal(1, Assert.Throws<OnCardMatchingException>(() => actions.MatchOnCard(new SecureMessagingClient(address), bio.FirstBit,
+                    sensor.CaptureAndConvert(FormatType.ISO_19794_CS, FingerIndexType.LEFT_INDEX_TYPE))).RemainingTry);
+                Assert.Equal(ErrorCodes.E_MOC_APPLICATION_BLOCKED, Assert.Throws<MiddlewareException>(() => actions.MatchOnCard(new SecureMessagingClient(address), bio.FirstBit,
+                    sensor.CaptureAndConvert(FormatType.ISO_19794_CS, FingerIndexType.LEFT_INDEX_TYPE))).Code);
                 var blocked = Assert.Throws<MiddlewareException>(() => actions.MatchOnCard(new SecureMessagingClient(address), bio.FirstBit,
                     sensor.CaptureAndConvert(FormatType.ISO_19794_CS, FingerIndexType.RIGHT_INDEX_TYPE)));
-                Assert.Equal(ErrorCodes.E_MOC_APPLICATION_BLOCKED, ((MiddlewareException)blocked.InnerException).Code);
+                Assert.Equal(ErrorCodes.E_MOC_APPLICATION_BLOCKED, blocked.Code);
             }
         }
 

@@ -295,6 +295,14 @@ namespace RalreLia.AE.SM.Client
                     throw new Exceptions.MiddlewareException(res);
                 }
             }
+            catch (Biometrics.Exceptions.OnCardMatchingException e)
+            {
+                throw e;
+            }
+            catch (Exceptions.MiddlewareException e)
+            {
+                throw e;
+            }
             catch (Exception e)
             {
                 throw new Exceptions.MiddlewareException(e);
