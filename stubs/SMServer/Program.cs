@@ -78,12 +78,12 @@ namespace SMServer
             bool json = body.StartsWith("message=");
             var p = new Dictionary<string, string>();
             if (json)
-                foreach (var prop in JObject.Parse(body.Substring("message=".Length)).Properties()) p[prop.Name] = (string)prop.Value;
+                foreach (var prop in JObject.Parse(WebUtility.UrlDecode(body.Substring("message=".Length))).Properties()) p[prop.Name] = (string)prop.Value;
             else
                 foreach (string pair in body.Split('&'))
                 {
                     int eq = pair.IndexOf('=');
-                    if (eq > 0) p[pair.Substring(0, eq)] = pair.Substring(eq + 1);
+                    if (eq > 0) p[pair.Substring(0, eq)] = WebUtility.UrlDecode(pair.Substring(eq + 1));
                 }
             string id = ctx.Request.Cookies["SMSESSION"]?.Value;
             if (id == null || !sessions.ContainsKey(id))

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Net;
 using RalreLia.AE.Exceptions;
 using Newtonsoft.Json.Linq;
 
@@ -41,7 +42,7 @@ namespace RalreLia.AE.SM.Client
 			{
 				throw;
 			}
-			return "message=" + message.ToString(Newtonsoft.Json.Formatting.None);
+			return "message=" + WebUtility.UrlEncode(message.ToString(Newtonsoft.Json.Formatting.None));
 		}
 
 		/// <summary>

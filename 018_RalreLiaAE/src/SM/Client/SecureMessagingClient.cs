@@ -265,21 +265,29 @@ namespace RalreLia.AE.SM.Client
                 // The body is encoded as ASCII. The Base64 and decimal values built by the public
                 // methods are plain ASCII text.
                 byte[] dataBut = System.Text.Encoding.ASCII.GetBytes(postData);
-                Stream postDataStream = req.GetRequestStream();
-                postDataStream.Write(dataBut, 0, dataBut.Length);
-                postDataStream.Flush();
-                postDataStream.Close();
-                WebResponse resp = req.GetResponse();
-                // Cookies are collected before the body is read, so a Set-Cookie from this
-                // response applies to the next request.
-                ParseCookie(resp);
-                StreamReader sr = new StreamReader(resp.GetResponseStream());
-                string ret = sr.ReadToEnd();
-                sr.Close();
-                return ret;
+                using (Stream postDataStream = req.GetRequestStream())
+                {
+                    postDataStream.Write(dataBut, 0, dataBut.Length);
+                    postDataStream.Flush();
+                    postDataStream.Close();
+                }
+                using (WebResponse resp = req.GetResponse())
+                {
+                    // Cookies are collected before the body is read, so a Set-Cookie from this
+                    // response applies to the next request.
+                    ParseCookie(resp);
+                    using (StreamReader sr = new StreamReader(resp.GetResponseStream()))
+                    {
+                        string ret = sr.ReadToEnd();
+                        sr.Close();
+                        return ret;
+                    }
+                }
             }
             catch( WebException ex)
             {
+                if (ex.Response != null)
+                    ex.Response.Close();
                 if (ex.Status == WebExceptionStatus.ConnectFailure)
                 {
                     throw (new MiddlewareException(ErrorCodes.E_SERVER_ERROR));
@@ -298,7 +306,7 @@ namespace RalreLia.AE.SM.Client
         /// <summary>
         /// Produces Action=&lt;action&gt;, followed by &amp;key=value for each entry. For example,
         /// VerifyMac with one field gives Action=VerifyMac&amp;CardResponse=&lt;Base64 text&gt;.
-        /// Values are appended as they are. Hashtable enumeration order is unspecified, so the
+        /// Values are appended URL-encoded. Hashtable enumeration order is unspecified, so the
         /// order of several fields in the body is not fixed.
         /// </summary>
         protected virtual string CreateMessage(string action, Hashtable parameters)
@@ -313,7 +321,7 @@ namespace RalreLia.AE.SM.Client
                     requestBody.Append("&");
                     requestBody.Append(it.Key);
                     requestBody.Append("=");
-                    requestBody.Append(it.Value);
+                    requestBody.Append(WebUtility.UrlEncode(Convert.ToString(it.Value)));
                 }
             }
             return requestBody.ToString();
@@ -321,7 +329,7 @@ namespace RalreLia.AE.SM.Client
 
         /// <summary>
         /// Reads the Set-Cookie header and stores every name=value pair found between semicolons,
-        /// except the path and httponly attributes, which are compared in lower case. For example,
+        /// except the path, httponly, expires, domain and max-age attributes, which are compared in lower case. For example,
         /// "SID=ab12; Path=/; HttpOnly" stores only cookies["SID"] = "ab12". A part with no '=' is
         /// stored with an empty value. Any exception while parsing is swallowed, so the response
         /// body is still returned.
@@ -331,6 +339,9 @@ namespace RalreLia.AE.SM.Client
             ArrayList exclude = new ArrayList();
             exclude.Add("path");
             exclude.Add("httponly");
+            exclude.Add("expires");
+            exclude.Add("domain");
+            exclude.Add("max-age");
             try
             {
                 string cookie = resp.Headers["Set-Cookie"];
@@ -341,7 +352,7 @@ namespace RalreLia.AE.SM.Client
                 {
                     if (lines[i] != null && !"".Equals(lines[i].Trim()))
                     {
-                        String[] keypairs = lines[i].Split('=');
+                        String[] keypairs = lines[i].Split(new char[] { '=' }, 2);
                         String key = (keypairs == null || keypairs.Length == 0 ? "" : keypairs[0].Trim());
                         String value = (keypairs == null || keypairs.Length < 2 ? "" : keypairs[1].Trim());
                         if (!exclude.Contains(key.ToLower()))
