@@ -50,6 +50,7 @@ namespace RalreLia.AE.Biometrics
             ftp.Width = 256;
             ftp.FingerIndex = fingerIndex;
             ftp.Pixels = Utils.Utils.ReadAllChars(path);
+            ftp.imageLoaded = ftp.Pixels != null;
             return ftp;
         }
 	}
