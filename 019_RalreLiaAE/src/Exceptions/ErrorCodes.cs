@@ -195,6 +195,7 @@ namespace RalreLia.AE.Exceptions
                     messages.Add(E_REMOTE_SM_PKI_BUILD_SM_COMMAND_FAILED, "E_REMOTE_SM_PKI_BUILD_SM_COMMAND_FAILED");
                     messages.Add(E_REMOTE_SM_PKI_BUILD_RESET_COMMAND_FAILED, "E_REMOTE_SM_PKI_BUILD_RESET_COMMAND_FAILED");
                     messages.Add(E_REMOTE_SM_NO_ACTION, "E_REMOTE_SM_NO_ACTION");
+                    messages.Add(E_SM_PASSWORD_IS_EMPTY, "E_SM_PASSWORD_IS_EMPTY");
                     messages.Add(E_SM_OPENCONTEXT, "E_SM_OPENCONTEXT");
                     messages.Add(E_SM_CLOSECONTEXT, "E_SM_CLOSECONTEXT");
                     messages.Add(E_SM_GETREFIDINFO, "E_SM_GETREFIDINFO");
