@@ -24,7 +24,7 @@ namespace RalreLia.AE
             }
             else
             {
-                int size = Marshal.SizeOf(source[0]) * source.Length;
+                int size = source.Length;
                 IntPtr arrayPtr = Marshal.AllocHGlobal(size);
                 Marshal.Copy(source, 0, arrayPtr, source.Length);
                 return new WrappedByteArray() { Length = source.Length, Value = arrayPtr };
@@ -1765,6 +1765,7 @@ namespace RalreLia.AE
             WrappedFTP_Template wTemplate = new WrappedFTP_Template();
             wTemplate.Format = FormatType;
             int ret = MW_ConvertImage(ref wImage, ref wTemplate);
+            Marshal.FreeHGlobal(wImage.Pixels);
             if (ret < 0)
                 throw ErrorCodes.GetMiddlewareException(ret);
             template = new FTP_Template();
@@ -2876,7 +2877,7 @@ namespace RalreLia.AE
 
         public static void LoadConfiguration()
         {
-            Int64 apiVersion = IDCardWrapper.MW_Init();
+            Int64 apiVersion = (int)IDCardWrapper.MW_Init();
             if (apiVersion < 0)
                 throw ErrorCodes.GetMiddlewareException((int)apiVersion);
         }
