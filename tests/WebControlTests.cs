@@ -60,7 +60,7 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void J9_DigitalSignatureInitializeAndDisconnect()
+        public void DigitalSignatureInitializeAndDisconnect()
         {
             using (new SimulatedCard(discover: false))
                 Assert.Equal(new[] { "", "", Code(ErrorCodes.E_UNKNOWN_ERROR), Code(ErrorCodes.E_UNKNOWN_ERROR) },
@@ -72,7 +72,7 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void J10_SignaturesVerifyAndAWrongPinGivesTheCode()
+        public void SignaturesVerifyAndAWrongPinGivesTheCode()
         {
             using (var card = new SimulatedCard(discover: false))
             {
@@ -86,7 +86,7 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void J11_CertificatesAsHex()
+        public void CertificatesAsHex()
         {
             using (var card = new SimulatedCard(discover: false))
             {
@@ -97,7 +97,7 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void J12_ChangedPinSigns()
+        public void ChangedPinSigns()
         {
             using (var card = new SimulatedCard(discover: false))
             {
@@ -109,7 +109,7 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void J13_ResetPinThroughTheServer()
+        public void ResetPinThroughTheServer()
         {
             using (var card = new SimulatedCard(discover: false))
             {
@@ -120,7 +120,7 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void J14_PublicDataInitializeContactOrContactless()
+        public void PublicDataInitializeContactOrContactless()
         {
             using (new SimulatedCard(discover: false))
                 Assert.Equal(new[] { "", "", Code(ErrorCodes.E_NO_CARDS_PRESENT) },
@@ -131,7 +131,7 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void J15_ReadPublicDataThenGetters()
+        public void ReadPublicDataThenGetters()
         {
             using (var card = new SimulatedCard(discover: false))
             {
@@ -146,7 +146,7 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void J16_ContactlessReadsNeedTheCardsAccessData()
+        public void ContactlessReadsNeedTheCardsAccessData()
         {
             const string flags = ",true,false,true,false,false,false,false,false)";
             using (new SimulatedCard(t => t.Replace("contactless = 0", "contactless = 1"), discover: false))
@@ -160,7 +160,7 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void J17_GenuinenessThroughTheServer()
+        public void GenuinenessThroughTheServer()
         {
             using (new SimulatedCard(discover: false))
                 Assert.Equal(new[] { "", "True", "", "" }, Host("PublicDataActiveX", "Initialize()", "IsCardGenuine(" + address + ")",
@@ -171,7 +171,7 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void J21_FamilyBookGetters()
+        public void FamilyBookGetters()
         {
             using (new SimulatedCard(discover: false))
                 Assert.Equal(new[] { "", "784198012345678", "AHMED", "14/05/1980", "MARIAM HASSAN", "", "سارة", "784198512345671" },
@@ -180,7 +180,7 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void J18_CaptureAndConvertOnTheSensor()
+        public void CaptureAndConvertOnTheSensor()
         {
             using (new SimulatedCard(discover: false))
             {
@@ -195,7 +195,7 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void J19_FingerprintBits()
+        public void FingerprintBits()
         {
             using (new SimulatedCard(discover: false))
                 Assert.Equal(new[] { "", "2", "9", "10", "9", "10" }, Host("PublicDataActiveX", "Initialize()", "GetNumberOfAvailableFingerprints()",
@@ -203,7 +203,7 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void J20_MatchOffCardThroughTheServer()
+        public void MatchOffCardThroughTheServer()
         {
             using (new SimulatedCard(discover: false))
             {
