@@ -214,8 +214,6 @@ namespace MineVel
                                     String subImageName7 = recognitn_char(Path, data_path);
                                     if (!subImageName7.Equals(" ") && !subImageName7.Equals(""))
                                     {
-                                        int len = subImageName7.Length;
-                                        string nationality7 = subImageName7.Substring(Math.Max(0, len - 2));
                                         int index = subImageName7.IndexOf("/");
 
                                         if (index != -1)
@@ -276,8 +274,6 @@ namespace MineVel
                                     StaticDataFeilds.nationality = recognitn_char(Path, data_path);
                                     if (!StaticDataFeilds.nationality.Equals(" ") && !StaticDataFeilds.nationality.Equals(""))
                                     {
-                                        int len = StaticDataFeilds.nationality.Length;
-                                        string nationality7 = StaticDataFeilds.nationality.Substring(Math.Max(0, len - 2));
                                         int index = StaticDataFeilds.nationality.IndexOf("/");
 
                                         if (index != -1)
@@ -363,8 +359,6 @@ namespace MineVel
                                 if (!StaticDataFeilds.nationality.Equals(" ") && !StaticDataFeilds.nationality.Equals(""))
                                 {
                                     StaticDataFeilds.nationality = StaticDataFeilds.nationality.Trim();
-                                    int len = StaticDataFeilds.nationality.Length;
-                                    string nationality7 = StaticDataFeilds.nationality.Substring(Math.Max(0, len - 2));
                                     int index = StaticDataFeilds.nationality.IndexOf("/");
                                     if (index != -1)
                                     {
