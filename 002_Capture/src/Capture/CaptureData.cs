@@ -144,40 +144,40 @@ namespace Capture
 
                 using (var l_xmlReader = new XmlTextReader(fileName))
                 {
-                // Setting this to null stops the reader from fetching external DTDs or entities.
-                l_xmlReader.XmlResolver = null;
-                while (l_xmlReader.Read())
-                {
-                    if (XmlNodeType.Element.Equals(l_xmlReader.NodeType)) // start of new xml node
+                    // Setting this to null stops the reader from fetching external DTDs or entities.
+                    l_xmlReader.XmlResolver = null;
+                    while (l_xmlReader.Read())
                     {
-                        if ("textlabel".Equals(l_xmlReader.Name) || "property".Equals(l_xmlReader.Name))
+                        if (XmlNodeType.Element.Equals(l_xmlReader.NodeType)) // start of new xml node
                         {
-                            l_key = "";
-                            l_value = "";
+                            if ("textlabel".Equals(l_xmlReader.Name) || "property".Equals(l_xmlReader.Name))
+                            {
+                                l_key = "";
+                                l_value = "";
+                            }
                         }
-                    }
 
-                    if (XmlNodeType.Element.Equals(l_xmlReader.NodeType) && "key".Equals(l_xmlReader.Name))
-                    {
-                        // Only a text node directly inside key or value is taken. An empty element
-                        // adds nothing.
-                        l_xmlReader.Read();
-                        if (XmlNodeType.Text.Equals(l_xmlReader.NodeType))
+                        if (XmlNodeType.Element.Equals(l_xmlReader.NodeType) && "key".Equals(l_xmlReader.Name))
                         {
-                            l_key = l_xmlReader.Value.Trim(new[] { '\n', '\r', '\t', ' ' });
+                            // Only a text node directly inside key or value is taken. An empty element
+                            // adds nothing.
+                            l_xmlReader.Read();
+                            if (XmlNodeType.Text.Equals(l_xmlReader.NodeType))
+                            {
+                                l_key = l_xmlReader.Value.Trim(new[] { '\n', '\r', '\t', ' ' });
+                            }
                         }
-                    }
 
-                    if (XmlNodeType.Element.Equals(l_xmlReader.NodeType) && "value".Equals(l_xmlReader.Name))
-                    {
-                        l_xmlReader.Read();
-                        if (XmlNodeType.Text.Equals(l_xmlReader.NodeType))
+                        if (XmlNodeType.Element.Equals(l_xmlReader.NodeType) && "value".Equals(l_xmlReader.Name))
                         {
-                            l_value = l_xmlReader.Value.Trim(new[] { '\n', '\r', '\t', ' ' });
-                            l_returnHash.Add(l_key, l_value);
+                            l_xmlReader.Read();
+                            if (XmlNodeType.Text.Equals(l_xmlReader.NodeType))
+                            {
+                                l_value = l_xmlReader.Value.Trim(new[] { '\n', '\r', '\t', ' ' });
+                                l_returnHash.Add(l_key, l_value);
+                            }
                         }
                     }
-                }
                 }
             }
             catch (Exception e)
