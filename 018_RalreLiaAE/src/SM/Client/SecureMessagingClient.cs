@@ -269,7 +269,6 @@ namespace RalreLia.AE.SM.Client
                 {
                     postDataStream.Write(dataBut, 0, dataBut.Length);
                     postDataStream.Flush();
-                    postDataStream.Close();
                 }
                 using (WebResponse resp = req.GetResponse())
                 {
@@ -278,9 +277,7 @@ namespace RalreLia.AE.SM.Client
                     ParseCookie(resp);
                     using (StreamReader sr = new StreamReader(resp.GetResponseStream()))
                     {
-                        string ret = sr.ReadToEnd();
-                        sr.Close();
-                        return ret;
+                        return sr.ReadToEnd();
                     }
                 }
             }
