@@ -273,16 +273,7 @@ namespace MineVel
 
                         string str = Config.getScannervalue().ToString();
 
-                        try
-                        {
-                      
-                            sourceSettings = scanManager.get_ScanSourceSettings(scanManager.ScanSources.Item(Convert.ToInt32(str)));
-                        }
-                        catch (Exception ex)
-                        {
-                            
-                            throw;
-                        }
+                        sourceSettings = scanManager.get_ScanSourceSettings(scanManager.ScanSources.Item(Convert.ToInt32(str)));
 
                         sourceSettings.Resolution = 300;
                         sourceSettings.PictureMode = FREngine.ScanPictureModeEnum.SPM_Color;

@@ -25,22 +25,15 @@ namespace RalreLia.AE.SM.Client
 		protected override String CreateMessage(String action, Hashtable parameters)
 		{
 			JObject message = new JObject();
-			try
+			message.Add("Action", action);
+			if (parameters != null)
 			{
-				message.Add("Action", action);
-				if (parameters != null)
+				IDictionaryEnumerator enumerator = parameters.GetEnumerator();
+				while (enumerator.MoveNext())
 				{
-					IDictionaryEnumerator enumerator = parameters.GetEnumerator();
-					while (enumerator.MoveNext())
-					{
-						string key = (string)enumerator.Key;
-						message.Add(key, (string)enumerator.Value);
-					}
+					string key = (string)enumerator.Key;
+					message.Add(key, (string)enumerator.Value);
 				}
-			}
-			catch (Exception)
-			{
-				throw;
 			}
 			return "message=" + WebUtility.UrlEncode(message.ToString(Newtonsoft.Json.Formatting.None));
 		}
