@@ -75,6 +75,9 @@ namespace Security.Tests
             Assert.Equal("Z12345678", values[15]);
             Assert.Equal("RAVI KUMAR", r.getFirstName());
             Assert.Equal(101, r.read());
+            scanner.documentType = "NID";
+            r.read();
+            Assert.Equal(3, r.getIDType());
         }
 
         [Fact]
@@ -143,8 +146,8 @@ namespace Security.Tests
         }
     }
 
-    /// <summary>A card in the PC/SC reader for scan's probe: pcscd with vpcd, and vicc in vpcd's second
-    /// reader (the last one decides). Debian's vicc finds its modules one folder down, and
+    /// <summary>A card in the PC/SC reader for scan's probe: pcscd with vpcd, and vicc in vpcd's first
+    /// reader, the second one left empty. Debian's vicc finds its modules one folder down, and
     /// pycryptodome as Cryptodome.</summary>
     internal sealed class CardInReader : IDisposable
     {
@@ -158,8 +161,8 @@ namespace Security.Tests
             try
             {
                 Thread.Sleep(1000);
-                m_vicc = Start("vicc", "-t iso7816 -P 35964", "/usr/lib/python3/site-packages/virtualsmartcard:" + shim);
-                for (int i = 0; i < 100 && !CardPresent("Virtual PCD 00 01"); i++) Thread.Sleep(100);
+                m_vicc = Start("vicc", "-t iso7816 -P 35963", "/usr/lib/python3/site-packages/virtualsmartcard:" + shim);
+                for (int i = 0; i < 100 && !CardPresent("Virtual PCD 00 00"); i++) Thread.Sleep(100);
             }
             catch
             {

@@ -181,6 +181,10 @@ namespace Security.Tests
                 Thread.Sleep(1000); // the next image gets a name of another second
                 run.Click("Scan");
                 Assert.Equal(2, run.WaitForImages(2).Length);
+                // Scan again without Clear: the new image is saved too.
+                Thread.Sleep(1000);
+                run.Click("Scan");
+                Assert.Equal(3, run.WaitForImages(3).Length);
                 run.Click("&Cancel");
                 Assert.Empty(capture.Result);
             }
@@ -201,6 +205,14 @@ namespace Security.Tests
                 Assert.Equal("3", map["DocumentType"]);
                 Assert.Equal("com.obrovan.aeos.capturedocument.ByteArrayContainerImpl", map["Image"]);
             }
+        }
+
+        [Fact]
+        public void AFailedReadStillAcceptsByItself()
+        {
+            DalvitraScannerTests.PageInScanner(1500, 1060, g => { });
+            using (DocumentScanRun run = new DocumentScanRun(autoAccept: true))
+                Assert.Empty(run.CaptureDocument().Result);
         }
 
         [Fact]

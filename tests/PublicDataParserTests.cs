@@ -74,5 +74,24 @@ namespace Security.Tests
             Write(dir, "EF_NonMod.txt", nonMod);
             Assert.Contains("NonModifiableData signature validation: False", RunMain(dir));
         }
+
+        [Fact]
+        public void OnceTheRootCertificateIsReadOnlySigningCertificatesItIssuedAreTrusted()
+        {
+            var root = new TestKey("Root CA");
+            var issued = new TestKey("Data Signing", root);
+            var selfMade = new TestKey("Data Signing");
+            string dir = TestKey.TempDir();
+            File.WriteAllBytes(Path.Combine(dir, "issued.cer"), issued.Certificate.RawData);
+            File.WriteAllBytes(Path.Combine(dir, "self-made.cer"), selfMade.Certificate.RawData);
+            byte[] idnCn = Tlv(0x3202, Tlv(0xE101, "784198012345678").Concat(Tlv(0xE102, "012345678")).ToArray());
+            var parser = new PublicDataParser(Convert.ToBase64String(idnCn), dir);
+            string photo(TestKey key) => Convert.ToBase64String(SignedEF(key, idnCn, 0x3201, 0x6204, Tlv(0x6203, new byte[] { 0xFF, 0xD8 })));
+            Assert.True(parser.parsePhotography(photo(selfMade)));
+
+            parser.parseRootCertificate(Convert.ToBase64String(Tlv(0x3900, new byte[4].Concat(root.Certificate.RawData).ToArray())));
+            Assert.True(parser.parsePhotography(photo(issued)));
+            Assert.False(parser.parsePhotography(photo(selfMade)));
+        }
     }
 }

@@ -57,6 +57,14 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void AFailureBeforeTheServerAnswersRaisesTheMiddlewareError()
+        {
+            // An address without its scheme: the request cannot even be built.
+            foreach (var client in new SecureMessagingInterface[] { new SecureMessagingClient("127.0.0.1:1/"), new JSONSecureMessagingClient("127.0.0.1:1/") })
+                Assert.Equal(ErrorCodes.E_UNKNOWN_ERROR, Assert.Throws<MiddlewareException>(() => client.GenerateChallenge()).Code);
+        }
+
+        [Fact]
         public void PkiAuthenticateAndResetThroughTheSecureChannel()
         {
             using (var card = new SimulatedCard())

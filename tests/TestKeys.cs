@@ -20,7 +20,8 @@ namespace Security.Tests
         public AsymmetricCipherKeyPair Pair;
         public X509Certificate2 Certificate;
 
-        public TestKey(string cn)
+        /// <summary>A key whose certificate the issuer signs, or that signs its own.</summary>
+        public TestKey(string cn, TestKey issuer = null)
         {
             var gen = new RsaKeyPairGenerator();
             gen.Init(new KeyGenerationParameters(new SecureRandom(), 1024));
@@ -28,12 +29,12 @@ namespace Security.Tests
             var cg = new X509V3CertificateGenerator();
             var name = new X509Name("CN=" + cn);
             cg.SetSerialNumber(BigInteger.ValueOf(DateTime.Now.Ticks));
-            cg.SetIssuerDN(name);
+            cg.SetIssuerDN(issuer == null ? name : new X509Name(issuer.Certificate.Subject));
             cg.SetSubjectDN(name);
             cg.SetNotBefore(DateTime.UtcNow.AddDays(-1));
             cg.SetNotAfter(DateTime.UtcNow.AddYears(1));
             cg.SetPublicKey(Pair.Public);
-            Certificate = new X509Certificate2(cg.Generate(new Asn1SignatureFactory("SHA256WITHRSA", Pair.Private)).GetEncoded());
+            Certificate = new X509Certificate2(cg.Generate(new Asn1SignatureFactory("SHA256WITHRSA", (issuer ?? this).Pair.Private)).GetEncoded());
         }
 
         public byte[] Sign(byte[] data, string algorithm = "SHA1withRSA")

@@ -137,11 +137,14 @@ namespace Security.Tests
             {
                 string[] r = Host("PublicDataActiveX", "ReadPublicData(true,true,true,true,true)", "GetFullName()", "GetArabicFullName()",
                     "GetDateOfBirth()", "GetOccupation()", "GetPhotography()", "GetCardHolderData_SF5_Signature()",
-                    "ReadPublicDataEx(true,false,true,true,true,true,true,true)", "GetHomeAddress_Email()", "GetPassportNumber()");
+                    "ReadPublicDataEx(true,false,true,true,true,true,true,true)", "GetHomeAddress_Email()", "GetPassportNumber()",
+                    "ReadPublicDataEx(true,false,false,true,true,true,true,true)", "GetFullName()");
                 Assert.Equal(new[] { "", "AHMED ALI", "أحمد علي", "14/05/1980", "00 11" }, r.Take(5));
                 Assert.Equal(File.ReadAllBytes(Path.Combine(card.Dir, "photo.jpg")), RalreLia.AE.Utils.Utils.HexToByteArray(r[5]));
                 Assert.Equal(card.Value("CardHolderData_SF5_Signature").Substring(4), r[6].Replace(" ", ""));
-                Assert.Equal(new[] { "", "ahmed.ali@example.ae", "P1234567" }, r.Skip(7));
+                Assert.Equal(new[] { "", "ahmed.ali@example.ae", "P1234567" }, r.Skip(7).Take(3));
+                // The getters answer from the last read, which read no name.
+                Assert.Equal(new[] { "", "" }, r.Skip(10));
             }
         }
 

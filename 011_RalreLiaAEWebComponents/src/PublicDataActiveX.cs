@@ -238,6 +238,7 @@ namespace RalreLia.AE.WebComponents
 
                 PublicData = Reader.GetPublicDataFacade().ReadPublicData(StringToBoolean(sRefresh), StringToBoolean(sReadPhotography),
                         StringToBoolean(sReadNonModifiableData), StringToBoolean(sReadModifiableData), StringToBoolean(sSignatureValidation));
+                PublicDataEx = null;
 
                 if (PublicData == null)
                 {
@@ -276,6 +277,7 @@ namespace RalreLia.AE.WebComponents
                 PublicDataEx = Reader.GetPublicDataFacade().ReadPublicDataEx(StringToBoolean(sRefresh), StringToBoolean(sReadPhotography),
                         StringToBoolean(sReadNonModifiableData), StringToBoolean(sReadModifiableData), StringToBoolean(sSignatureValidation),
                         StringToBoolean(sReadV2Fields), StringToBoolean(sReadSignatureImage), StringToBoolean(sReadAddress));
+                PublicData = null;
 
                 if (PublicDataEx == null)
                 {
@@ -318,6 +320,7 @@ namespace RalreLia.AE.WebComponents
                 PublicDataEx = Reader.GetPublicDataFacade().ReadPublicDataContactlessWithMRZData(Encoding.ASCII.GetBytes(MRZData), StringToBoolean(sRefresh), StringToBoolean(sReadPhotography),
                         StringToBoolean(sReadNonModifiableData), StringToBoolean(sReadModifiableData), StringToBoolean(sSignatureValidation),
                         StringToBoolean(sReadV2Fields), StringToBoolean(sReadSignatureImage), StringToBoolean(sReadAddress));
+                PublicData = null;
 
                 if (PublicDataEx == null)
                 {
@@ -360,6 +363,7 @@ namespace RalreLia.AE.WebComponents
                 PublicDataEx = Reader.GetPublicDataFacade().ReadPublicDataContactless(Encoding.ASCII.GetBytes(CardNumber), Encoding.ASCII.GetBytes(DateOfBirth), Encoding.ASCII.GetBytes(ExpiryDate), StringToBoolean(sRefresh), StringToBoolean(sReadPhotography),
                         StringToBoolean(sReadNonModifiableData), StringToBoolean(sReadModifiableData), StringToBoolean(sSignatureValidation),
                         StringToBoolean(sReadV2Fields), StringToBoolean(sReadSignatureImage), StringToBoolean(sReadAddress));
+                PublicData = null;
 
                 if (PublicDataEx == null)
                 {

@@ -7,6 +7,11 @@ namespace RalreLia.AE.PublicData
 	internal class PKCS1SignatureValidator
 	{
         private String signingCertificatesPath;
+        /// <summary>
+        /// The issuing authority's certificate, once the parser has read it; the signing
+        /// certificates must then be issued by it.
+        /// </summary>
+        internal X509Certificate2 rootCertificate;
 
 		public PKCS1SignatureValidator(String signingCertificatesPath)
 		{
@@ -48,7 +53,7 @@ namespace RalreLia.AE.PublicData
 				{
 					using (X509Certificate2 cert = new X509Certificate2(fileInfo[i].FullName))
 					{
-						if (validateSignature(cert, signedData, signature))
+						if (validateSignature(cert, signedData, signature) && isIssuedByRoot(cert))
 						{
 							return true;
 						}
@@ -56,6 +61,19 @@ namespace RalreLia.AE.PublicData
 				}
 			}
 			return false;
+		}
+
+		private bool isIssuedByRoot(X509Certificate2 cert)
+		{
+			if (rootCertificate == null)
+				return true;
+			using (X509Chain chain = new X509Chain())
+			{
+				chain.ChainPolicy.ExtraStore.Add(rootCertificate);
+				chain.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
+				chain.ChainPolicy.VerificationFlags = X509VerificationFlags.AllowUnknownCertificateAuthority | X509VerificationFlags.IgnoreNotTimeValid;
+				return chain.Build(cert) && chain.ChainElements[chain.ChainElements.Count - 1].Certificate.Thumbprint == rootCertificate.Thumbprint;
+			}
 		}
 	}
 }

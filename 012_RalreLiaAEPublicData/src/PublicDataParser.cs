@@ -220,6 +220,7 @@ namespace RalreLia.AE.PublicData
             rootCert = ParserUtils.copyFromArray(rootCert, 4, rootCert.Length);
 
             this.rootCertificate = new X509Certificate2(rootCert);
+            validator.rootCertificate = this.rootCertificate;
 
         }
 

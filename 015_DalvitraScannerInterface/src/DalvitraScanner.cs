@@ -198,8 +198,7 @@ namespace DalvitraScannerInterface
                             cardInserted = false;
                         }
 
-                        // Each reader overwrites cardInserted, so the last reader in the list
-                        // decides which path runs.
+                        // The first reader that holds a card ends the probe.
                         foreach (var readerName in readerNames)
                         {
                             using (var reader = new SCardReader(context))
@@ -217,9 +216,9 @@ namespace DalvitraScannerInterface
 
                                     cardInserted = true;
 
-                                    // The probe connection is closed in both branches before the
-                                    // next reader is tried.
+                                    // The probe connection is closed in both branches.
                                     reader.Disconnect(SCardReaderDisposition.Eject);
+                                    break;
                                 }
                                 else
                                 {
@@ -647,12 +646,12 @@ namespace DalvitraScannerInterface
 
                     try
                     {
-                        // The text code becomes a number. Example: "PAS" gives 1, "NID" gives 4,
-                        // "DL" gives 2, "V" gives 3, and any other code, or a failed comparison,
-                        // gives 5.
+                        // The text code becomes a number, as scan numbers the types. Example: "PAS"
+                        // gives 1, "NID" gives 3, "DL" gives 2, "V" gives 4, and any other code, or
+                        // a failed comparison, gives 5.
                         if (datas[26].Equals("NID"))
                         {
-                            idType = 4;
+                            idType = 3;
 
                         }
                         else if (datas[26].Equals("PAS"))
@@ -667,7 +666,7 @@ namespace DalvitraScannerInterface
                         }
                         else if (datas[26].Equals("V"))
                         {
-                            idType = 3;
+                            idType = 4;
 
                         }
                         else idType = 5;
@@ -706,7 +705,7 @@ namespace DalvitraScannerInterface
                 {
                     if (documentType.Equals("NID"))
                     {
-                        idType = 4;
+                        idType = 3;
 
                     }
                     else if (documentType.Equals("PAS"))
@@ -721,7 +720,7 @@ namespace DalvitraScannerInterface
                     }
                     else if (documentType.Equals("V"))
                     {
-                        idType = 3;
+                        idType = 4;
 
                     }
                     else idType = 5;

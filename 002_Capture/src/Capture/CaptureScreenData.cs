@@ -78,8 +78,8 @@ namespace Capture
         private Image iPhoto;
         private Image iDoc;
         /// <summary>
-        /// Set by the first storeImage call so later ticks do not write the same image again; only
-        /// clearData resets it.
+        /// Set by the first storeImage call so later ticks do not write the same image again; a new
+        /// document image and clearData reset it.
         /// </summary>
         private bool iDocStored;
 
@@ -448,6 +448,7 @@ namespace Capture
                         // note: first wait for values..., then readout image!!!
                         iDoc = byteArrayToImage(
                             readBytes(m_scanData, "DocumentImage", 	r.getFullImage(), 		sequenceNr++));
+                        iDocStored = false;
                         SetMessageText("Done");
                     }
                 }
@@ -457,14 +458,16 @@ namespace Capture
             }
             catch (Exception e) 
             {
-                // Logged even with debug off and then rethrown, so dataWorkerDone is not set on
-                // this path.
+                // Logged even with debug off and shown in the status box; an exception left to
+                // escape this thread-pool thread would end the process.
                 Trace.WriteLine("new DalvitraScanner(): Failed; Error = " + e);
-                throw e;
+                SetErrorText(e.Message);
             }
-            // Reached after a successful read, a device that is not ready, or a scan code not
-            // tested above; the early returns skip it.
-            dataWorkerDone = true;
+            finally
+            {
+                // Set after every run, the early returns and a failure included.
+                dataWorkerDone = true;
+            }
         }
 
         /// <summary>

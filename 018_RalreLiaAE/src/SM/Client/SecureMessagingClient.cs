@@ -139,8 +139,8 @@ namespace RalreLia.AE.SM.Client
         }
 
         /// <summary>
-        /// Returns -1 when the server answers with an empty body, or when SendRequest returned null
-        /// after a non-web failure. Returns 0 for any other body that passed CheckErrors.
+        /// Returns -1 when the server answers with an empty body. Returns 0 for any other body that
+        /// passed CheckErrors.
         /// </summary>
         public long CloseSMContexts()
         {
@@ -237,8 +237,7 @@ namespace RalreLia.AE.SM.Client
         /// Builds and posts one form-encoded request and returns the whole response body as text. A
         /// refused or unreachable connection raises E_SERVER_ERROR. Every other WebException
         /// status, including HTTP error statuses that GetResponse throws, raises E_UNKNOWN_ERROR.
-        /// Any other exception is written to the console and yields null. CheckErrors lets null
-        /// through, and GetResult or GetRawResult then give a null result.
+        /// Any other exception is written to the console and raises E_UNKNOWN_ERROR too.
         /// </summary>
         protected string SendRequest(string action, Hashtable parameters)
         {
@@ -296,7 +295,7 @@ namespace RalreLia.AE.SM.Client
             catch (Exception ex)
             {
                 Console.WriteLine(ex);
-                return null;
+                throw new MiddlewareException(ErrorCodes.E_UNKNOWN_ERROR);
             }
         }
 
